@@ -1,0 +1,67 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>Lights (job 7): the light template, the light menu, the cameras, the gizmo materials, the attribute panel.</summary>
+static partial class UIScene
+{
+    /// <summary>The MainLightUI prefab that MCamera instantiates through GetAssetBundle.</summary>
+    static partial void LightAssets()
+    {
+        GameObject panel = Player.Asset("MainLightUI");
+        GameObject text = new GameObject("Name");
+        text.transform.SetParent(panel.transform, false);
+        panel.AddComponent<MainLightUI>().nameText = text.AddComponent<Text>();
+        Player.AddBundleAsset(panel);
+    }
+
+    static partial void BuildLights(GameObject canvas)
+    {
+        System.Func<GameObject, string, GameObject> child = (parent, name) =>
+        {
+            GameObject go = new GameObject(name);
+            go.transform.SetParent(parent.transform, false);
+            return go;
+        };
+        // The template LightOnDrag clones: three gizmos (hidden), the name nodes and LightObj for the Light.
+        GameObject template = child(canvas, "PanelLightObj");
+        foreach (string name in new[] { "DirectionalLight", "PointLight", "SpotLight" })
+        {
+            GameObject gizmo = child(template, name);
+            gizmo.AddComponent<MeshRenderer>();
+            gizmo.SetActive(false);
+        }
+        foreach (string name in new[] { "Directional", "Point", "Spot", "LightObj" })
+            child(template, name);
+        template.AddComponent<MCamera>().enabled = false;
+        template.SetActive(false);
+
+        // The light menu: an entry closes it, the button opens it again.
+        GameObject menu = child(canvas, "LightMenu");
+        foreach (string name in new[] { "Directional", "Point", "Spot" })
+            child(menu, name).AddComponent<LightOnDrag>();
+        menu.SetActive(false);
+        child(canvas, "LightButton").AddComponent<Button>().onClick.AddListener(() => menu.SetActive(true));
+
+        GameObject attribute = child(canvas, "AttributeUI");
+        AttributeUI attributeUI = attribute.AddComponent<AttributeUI>();
+        attributeUI.nameText = child(attribute, "Name").AddComponent<Text>();
+        attributeUI.mask = child(attribute, "Mask");
+        child(attributeUI.mask, "Grid");
+        attributeUI.mask.SetActive(false);
+
+        new GameObject("transform");
+        GameObject sun = new GameObject("Directional light");
+        lightCamera cameras = sun.AddComponent<lightCamera>();
+        cameras.top_camera = child(sun, "TopCamera");
+        cameras.top_camera.AddComponent<Camera>();
+        cameras.top_camera.transform.eulerAngles = new Vector3(90, 0, 0);
+        cameras.forward_camera = child(sun, "ForwardCamera");
+        cameras.forward_camera.AddComponent<Camera>();
+        cameras.forward_camera.SetActive(false);
+
+        SceenUIl materials = new GameObject("SceenUIl").AddComponent<SceenUIl>();
+        materials.material1 = new[] { new Material() { name = "DirectionalLight" } };
+        materials.material2 = new[] { new Material() { name = "PointLight" } };
+        materials.material3 = new[] { new Material() { name = "SpotLight" } };
+    }
+}

@@ -1,0 +1,41 @@
+using System.IO;
+using Xunit;
+
+public class StartTests
+{
+    [Fact]
+    public void StartUpLoadingStepsTheBarThenOpensTheChosenScene()
+    {
+        HostRun run = HostRun.Run("AR", "tom", "frames 4\ndump Canvas/LoginUI\nframes 80\ndump GetAssetBundle");
+        string bar = run.Output.Substring(run.Output.IndexOf("> dump Canvas/LoginUI"));
+        Assert.Contains("Text [Text] text=\"50%\"", bar);
+        Assert.Contains("Scene: UI", run.Output);
+        Assert.Matches("GetAssetBundle \\[GetAssetBundle\\]", run.Output);
+        Assert.DoesNotContain("Exception", run.Output);
+    }
+
+    [Fact]
+    public void ToolUpdateReplacesTheStartFromTempAndStartsIt()
+    {
+        string dir = HostRun.NewDir();
+        foreach (string f in Directory.GetFiles(HostRun.Bin))
+            if (f.EndsWith(".dll") || f.EndsWith(".exe")) File.Copy(f, Path.Combine(dir, Path.GetFileName(f)));
+        HostRun.CopyDir(Path.Combine(HostRun.Root, "001_part/Assets"), Path.Combine(dir, "Assets"));
+        Directory.CreateDirectory(Path.Combine(dir, "Temp"));
+        File.Move(Path.Combine(dir, "591ARVR_Start.exe"), Path.Combine(dir, "Temp/591ARVR_Start.exe"));
+        File.WriteAllText(Path.Combine(dir, "591ARVR_Start.exe"), "old");
+        File.WriteAllText(Path.Combine(dir, "ToolVersion.conf"), "1.0");
+        File.WriteAllText(Path.Combine(dir, "Temp/ToolVersion.conf"), "2.0");
+
+        string output = HostRun.Mono(Path.Combine(dir, "ToolUpdate.exe"), "", dir, "");
+
+        Assert.Equal("2.0", File.ReadAllText(Path.Combine(dir, "ToolVersion.conf")));
+        Assert.NotEqual("old", File.ReadAllText(Path.Combine(dir, "591ARVR_Start.exe")));
+        Assert.False(File.Exists(Path.Combine(dir, "Temp/591ARVR_Start.exe")));
+        Assert.False(File.Exists(Path.Combine(dir, "Temp/ToolVersion.conf")));
+        Assert.Contains("591ARVR_Start AR user", output);
+
+        // With no copy in Temp the start already there is started again.
+        Assert.Contains("591ARVR_Start AR user", HostRun.Mono(Path.Combine(dir, "ToolUpdate.exe"), "", dir, ""));
+    }
+}
