@@ -6,11 +6,13 @@ public class StartTests
     [Fact]
     public void StartUpLoadingStepsTheBarThenOpensTheChosenScene()
     {
-        HostRun run = HostRun.Run("AR", "tom", "frames 4\ndump Canvas/LoginUI\nframes 80\ndump GetAssetBundle");
+        HostRun run = HostRun.Run("AR", "tom", "frames 4\ndump Canvas/LoginUI\ndump Container\nframes 80\ncall GetAssetBundle GetAssetBundle.GetTexture loginBack");
         string bar = run.Output.Substring(run.Output.IndexOf("> dump Canvas/LoginUI"));
         Assert.Contains("Text [Text] text=\"50%\"", bar);
+        // Above 0.3 and up to 0.6 the cube takes the second colour.
+        Assert.Contains("Cube [MeshRenderer] material=RGBA(0.286, 0.510, 0.820, 1.000)", bar);
         Assert.Contains("Scene: UI", run.Output);
-        Assert.Matches("GetAssetBundle \\[GetAssetBundle\\]", run.Output);
+        Assert.Contains("=> loginBack (Texture2D)", run.Output);
         Assert.DoesNotContain("Exception", run.Output);
     }
 

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -12,8 +13,20 @@ static class Program
 {
     static void Main(string[] args)
     {
+        // Started by a Windows-style path (ToolUpdate), Mono takes the wrong base folder: look beside the exe.
+        string dir = Path.GetDirectoryName(typeof(Program).Assembly.Location.Replace('\\', '/'));
+        AppDomain.CurrentDomain.AssemblyResolve += (s, e) =>
+        {
+            string file = Path.Combine(dir, new AssemblyName(e.Name).Name + ".dll");
+            return File.Exists(file) ? Assembly.LoadFrom(file) : null;
+        };
+        Init(dir, args);
+    }
+
+    static void Init(string dir, string[] args)
+    {
         // Set before any script's class is touched, as the engine does.
-        Application.dataPath = FindAssets(AppDomain.CurrentDomain.BaseDirectory);
+        Application.dataPath = FindAssets(dir);
         Start(args);
     }
 

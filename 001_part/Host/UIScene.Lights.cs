@@ -60,8 +60,8 @@ static partial class UIScene
         cameras.forward_camera.SetActive(false);
 
         SceenUIl materials = new GameObject("SceenUIl").AddComponent<SceenUIl>();
-        materials.material1 = new[] { new Material() { name = "DirectionalLight" } };
-        materials.material2 = new[] { new Material() { name = "PointLight" } };
-        materials.material3 = new[] { new Material() { name = "SpotLight" } };
+        materials.material1 = new[] { new Material { color = Color.yellow } };
+        materials.material2 = new[] { new Material { color = Color.green } };
+        materials.material3 = new[] { new Material { color = Color.cyan } };
     }
 }

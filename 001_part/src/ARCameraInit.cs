@@ -249,7 +249,7 @@ public class ARCameraInit : MonoBehaviour
         ARUI.Instance.identifyStr = url;
         if (_identifyData.IdentifyObj_path != string.Empty)
         {
-            objPath = path.Replace("/", "\\") + _identifyData.IdentifyObj_path;
+            objPath = all_project.btn_path + _identifyData.IdentifyObj_path;
             NeedJson.Instance.SetPathList("Model", _identifyData.IdentifyObj_path);
         }
         objPos = _identifyData.IdentifyObj_Pos;

@@ -1,7 +1,8 @@
-// Stands in for the BestHTTP package (HTTPRequest, HTTPResponse): a real GET with System.Net off the main thread; progress and the one callback run on the main thread.
+// Stands in for BestHTTP (HTTPRequest, HTTPResponse): a real GET (System.Net) off the main thread; progress and the one callback run on it.
 using System;
 using System.IO;
 using System.Net;
+using System.Threading;
 using System.Threading.Tasks;
 using UnityEngine;
 
@@ -24,7 +25,7 @@ namespace BestHTTP
             this.callback = callback;
         }
 
-        /// <summary>Downloads on a worker; the frame loop waits for it. A failed request gives a response with IsSuccess false.</summary>
+        /// <summary>The frame loop waits for the download; a failed one gives IsSuccess false.</summary>
         public HTTPRequest Send()
         {
             Player.Network(Task.Run(() =>
@@ -51,9 +52,25 @@ namespace BestHTTP
                 catch (WebException)
                 {
                 }
-                Player.MainThread(() => callback(this, response));
+                Player.MainThread(() =>
+                {
+                    callback(this, response);
+                    // The next frame also waits for what it queued on the thread pool (the unzip).
+                    Player.Network(Task.Factory.StartNew(WaitForPool, TaskCreationOptions.LongRunning));
+                });
             }));
             return this;
+        }
+
+        static void WaitForPool()
+        {
+            int free, max, io;
+            do
+            {
+                Thread.Sleep(20);
+                ThreadPool.GetAvailableThreads(out free, out io);
+                ThreadPool.GetMaxThreads(out max, out io);
+            } while (free < max);
         }
     }
 
