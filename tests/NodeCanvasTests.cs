@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>The node-graph canvas (jobs 9-17) through the start's own scene.</summary>
@@ -119,7 +120,7 @@ public class NodeCanvasTests
     [Fact]
     public void GroupMenuAddsPortsAndDeletesTheGroupKeepingOrDroppingItsContents()
     {
-        HostRun run = Run(Blocks + AB + Merge + "dump " + G + "\ndown " + G + " 1\nclick Canvas/Menu_Graph/AddInput\ndown " + G + " 1\nclick Canvas/Menu_Graph/AddOutput\n"
+        HostRun run = Run(Blocks + AB + Merge + "dump " + G + "\ndown " + G + " 1\nclick Canvas/Menu_Graph/AddInput\ndown " + G + " 1\nclick Canvas/Menu_Graph/AddOutput\nframes 1\n"
             + "down " + G + " 1\nclick Canvas/Menu_Graph/Variable\ndump Canvas/VariableManagerPanel\ndump " + G + "/Container\n"
             + "down " + G + " 1\nclick Canvas/Menu_Graph/DeleteKeep\nframes 1\ndump Canvas/NodesComponent\n"
             + Merge + "down " + G + " 1\nclick Canvas/Menu_Graph/Delete\nframes 1\ndump Canvas/NodesComponent");
@@ -217,7 +218,8 @@ public class NodeCanvasTests
         Assert.Contains("text=\"显示\"", d[0]);
         Assert.Equal(1, Count(d[0], "Line(Clone) [Line]"));
         Assert.Contains("text=\"加载成功！\"", d[1]);
-        Assert.Contains("=> " + (int.Parse(data[6]) + 1), again.Output);
+        // The counter goes on from the saved one (each restored wire's Awake also draws an ID).
+        Assert.True(int.Parse(Regex.Match(again.Output, "=> (\\d+)").Groups[1].Value) > int.Parse(data[6]));
     }
 
     [Fact]

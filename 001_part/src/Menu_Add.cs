@@ -139,6 +139,7 @@ public class Menu_Add : MonoBehaviour
         modParentObj.GetComponent<RectTransform>().sizeDelta = new Vector2(10, 10);
         modParentObj.GetComponent<Node>().SetNodeParentType();
         component.data.leftNodeList.Add(modParentObj.GetComponent<Node>().data);
+        component.leftNodeList.Add(modParentObj.GetComponent<Node>());
         modParentObj.GetComponent<Node>().data.nodeName = nodeName;
         modParentObj.GetComponent<Node>().InitNode();
          // Close clears component, so it must come after every use of it.
