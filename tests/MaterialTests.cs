@@ -8,7 +8,9 @@ using Xunit;
 /// <summary>The material server (stubs/MaterialServer, built with the solution) as a process on the settings' port.</summary>
 public class MaterialServerRun : IDisposable
 {
-    public const string Url = "http://127.0.0.1:18080/";
+    /// <summary>The server's root, as the settings file names it.</summary>
+    public static readonly string Url = System.Xml.Linq.XDocument.Load(Path.Combine(HostRun.Root, "001_part/Assets/StreamingAssets/Config.xml"))
+        .Root.Element("game").Element("url_ip").Value;
     Process process;
 
     public void Start()

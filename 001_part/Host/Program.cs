@@ -41,9 +41,9 @@ static class Program
         {
             GameObject login = Player.Asset("LoginUI");
             login.AddComponent<LoginUI>();
-            Child(login, "FilledImage");
-            Child(login.transform.Find("FilledImage").gameObject, "Image").AddComponent<Image>();
-            Child(login, "Text").AddComponent<Text>();
+            UIScene.Child(login, "FilledImage");
+            UIScene.Child(login.transform.Find("FilledImage").gameObject, "Image").AddComponent<Image>();
+            UIScene.Child(login, "Text").AddComponent<Text>();
             Player.AddBundleAsset(login);
             Player.AddBundleAsset(new Texture2D(10, 10) { name = "loginBack" });
             UIScene.Assets();
@@ -54,7 +54,7 @@ static class Program
             GameObject loader = new GameObject("GetAssetBundle");
             loader.AddComponent<GetAssetBundle>();
             UnityEngine.Object.DontDestroyOnLoad(loader);
-            Child(new GameObject("Container"), "Cube").AddComponent<MeshRenderer>().enabled = false;
+            UIScene.Child(new GameObject("Container"), "Cube").AddComponent<MeshRenderer>().enabled = false;
         });
         Player.AddScene("UI", UIScene.Build);
         Player.LoadScene("Start");
@@ -69,13 +69,6 @@ static class Program
             LoginUI.loginUI.SetScene(value, name);
         };
         Player.Run(Console.In);
-    }
-
-    static GameObject Child(GameObject parent, string name)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        return go;
     }
 
     /// <summary>001_part/Assets, found upwards from the exe.</summary>

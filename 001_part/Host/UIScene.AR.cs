@@ -26,26 +26,26 @@ static partial class UIScene
         new GameObject("NeedJson").AddComponent<NeedJson>();
         new GameObject("ARCamera").AddComponent<ARCameraInit>().createObj1 = arIdentifyImage;
         new GameObject("ParentObj").AddComponent<ParentObj>();
-        GameObject cube = ARChild(new GameObject("ParentObjcopy"), "IdentifyCube.obj");
+        GameObject cube = Child(new GameObject("ParentObjcopy"), "IdentifyCube.obj");
         cube.AddComponent<OBJ>().objPath = all_project.btn_path + "Model/IdentifyCube/IdentifyCube.obj";
         cube.AddComponent<MeshRenderer>().enabled = false;
 
-        GameObject export = ARChild(canvas, "ARExportUI");
-        ARChild(export, "CloseButton").AddComponent<Button>();
-        ARChild(export, "Release").AddComponent<Button>();
-        ARChild(export, "cancel").AddComponent<Button>();
-        ARChild(export, "BackImage").AddComponent<Image>();
-        Dropdown action = ARChild(export, "ActionDropdown").AddComponent<Dropdown>();
+        GameObject export = Child(canvas, "ARExportUI");
+        Child(export, "CloseButton").AddComponent<Button>();
+        Child(export, "Release").AddComponent<Button>();
+        Child(export, "cancel").AddComponent<Button>();
+        Child(export, "BackImage").AddComponent<Image>();
+        Dropdown action = Child(export, "ActionDropdown").AddComponent<Dropdown>();
         action.AddOptions(new List<string> { "识别显示", "点击交互" });
-        ARChild(export, "ObjectDropdown").AddComponent<Dropdown>();
-        GameObject click = ARChild(export, "ClickBack");
-        ARChild(click, "SoundDropdown").AddComponent<Dropdown>();
-        ARChild(click, "ClickActionDropdown").AddComponent<Dropdown>().AddOptions(new List<string> { "播放动画", "无动画" });
-        ARChild(click, "ClickObjectDropdown").AddComponent<Dropdown>();
+        Child(export, "ObjectDropdown").AddComponent<Dropdown>();
+        GameObject click = Child(export, "ClickBack");
+        Child(click, "SoundDropdown").AddComponent<Dropdown>();
+        Child(click, "ClickActionDropdown").AddComponent<Dropdown>().AddOptions(new List<string> { "播放动画", "无动画" });
+        Child(click, "ClickObjectDropdown").AddComponent<Dropdown>();
         for (int i = 1; i <= 3; i++)
         {
-            ARChild(click, "ClickAnimationText" + i).AddComponent<Text>().text = "动画" + i;
-            ARChild(click, "ClickAnimationDropdown" + i).AddComponent<Dropdown>();
+            Child(click, "ClickAnimationText" + i).AddComponent<Text>().text = "动画" + i;
+            Child(click, "ClickAnimationDropdown" + i).AddComponent<Dropdown>();
         }
         export.AddComponent<DG.Tweening.DOTweenAnimation>();
         ARExportUI exportUI = export.AddComponent<ARExportUI>();
@@ -54,35 +54,28 @@ static partial class UIScene
         export.transform.localScale = Vector3.zero;
         export.SetActive(false);
 
-        GameObject help = ARChild(canvas, "ARHelpUI");
-        ARChild(help, "CloseButton1").AddComponent<Button>();
-        ARChild(help, "CloseButton2").AddComponent<Button>();
-        help.AddComponent<ARHelpUI>().but = ARChild(help, "ForumButton").AddComponent<Button>();
+        GameObject help = Child(canvas, "ARHelpUI");
+        Child(help, "CloseButton1").AddComponent<Button>();
+        Child(help, "CloseButton2").AddComponent<Button>();
+        help.AddComponent<ARHelpUI>().but = Child(help, "ForumButton").AddComponent<Button>();
         help.SetActive(false);
 
-        GameObject arObj = ARChild(canvas, "ARUI");
+        GameObject arObj = Child(canvas, "ARUI");
         ARUI arui = arObj.AddComponent<ARUI>();
         arui.exportPanel = export;
         arui.helpPanel = help;
-        ARChild(arObj, "ExportButton").AddComponent<Button>().onClick.AddListener(arui.OpenExport);
-        ARChild(arObj, "HelpButton").AddComponent<Button>().onClick.AddListener(arui.OpenHelp);
+        Child(arObj, "ExportButton").AddComponent<Button>().onClick.AddListener(arui.OpenExport);
+        Child(arObj, "HelpButton").AddComponent<Button>().onClick.AddListener(arui.OpenHelp);
 
-        GameObject bar = ARChild(canvas, "ProgressBarUI_file");
-        ARChild(ARChild(bar, "BackImage"), "BackSlider").AddComponent<Slider>();
+        GameObject bar = Child(canvas, "ProgressBarUI_file");
+        Child(Child(bar, "BackImage"), "BackSlider").AddComponent<Slider>();
         bar.AddComponent<ProgressBarUI_fileUI>();
 
-        GameObject hierarchy = ARChild(canvas, "HierarchyUI");
+        GameObject hierarchy = Child(canvas, "HierarchyUI");
         foreach (string name in new[] { "物体", "图片", "字体", "视频", "音频", "AR模板", "天气" })
         {
-            ARChild(hierarchy, name).AddComponent<Text>().text = name;
+            Child(hierarchy, name).AddComponent<Text>().text = name;
         }
         hierarchy.AddComponent<HierarchyUI>();
-    }
-
-    static GameObject ARChild(GameObject parent, string name)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go;
     }
 }

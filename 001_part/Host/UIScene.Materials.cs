@@ -15,11 +15,11 @@ static partial class UIScene
         // Category and good buttons.
         mtButton = Player.Asset("MaterialButton");
         mtButton.AddComponent<Button>();
-        Mt(mtButton, "Text").AddComponent<Text>();
+        Child(mtButton, "Text").AddComponent<Text>();
         mtPageButton = Player.Asset("PageButton");
         mtPageButton.AddComponent<Button>();
         mtPageButton.AddComponent<PageButton>();
-        Mt(mtPageButton, "Text").AddComponent<Text>();
+        Child(mtPageButton, "Text").AddComponent<Text>();
         mtModelItem = Player.Asset("ModelItem");
         mtModelItem.AddComponent<Text>();
     }
@@ -29,27 +29,20 @@ static partial class UIScene
         new GameObject("DataBase").AddComponent<DataBase>();
         new GameObject("DownLoadMaterial").AddComponent<DownLoadMaterial>();
 
-        GameObject panel = Mt(canvas, "EnvironmentObjUI");
+        GameObject panel = Child(canvas, "EnvironmentObjUI");
         EnvironmentObjUI ui = panel.AddComponent<EnvironmentObjUI>();
-        ui.typeGrid = Mt(panel, "TypeGrid").transform;
-        ui.goodsGrid = Mt(panel, "GoodsGrid").transform;
-        ui.pageGrid = Mt(panel, "PageGrid").transform;
-        ui.gotoInputField = Mt(panel, "GotoInputField").AddComponent<InputField>();
+        ui.typeGrid = Child(panel, "TypeGrid").transform;
+        ui.goodsGrid = Child(panel, "GoodsGrid").transform;
+        ui.pageGrid = Child(panel, "PageGrid").transform;
+        ui.gotoInputField = Child(panel, "GotoInputField").AddComponent<InputField>();
         ui.gotoInputField.contentType = InputField.ContentType.IntegerNumber;
         ui.gotoInputField.text = "1";
         ui.itemButton = mtButton;
         ui.pageButton = mtPageButton;
 
-        GameObject project = Mt(canvas, "ProjectUI");
+        GameObject project = Child(canvas, "ProjectUI");
         ProjectUI projectUI = project.AddComponent<ProjectUI>();
-        projectUI.grid = Mt(project, "Grid").transform;
+        projectUI.grid = Child(project, "Grid").transform;
         projectUI.item = mtModelItem;
-    }
-
-    static GameObject Mt(GameObject parent, string name)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        return go;
     }
 }

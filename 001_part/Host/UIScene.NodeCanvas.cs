@@ -28,16 +28,16 @@ static partial class UIScene
         // Ports sit three levels under the Graph: Graph/Container/LeftNodes/port, Graph/Icon/LeftNodes/port.
         ncGraph = Player.Asset("Graph");
         Graph graph = ncGraph.AddComponent<Graph>();
-        GameObject icon = Nc(ncGraph, "Icon");
+        GameObject icon = Child(ncGraph, "Icon");
         graph.icon = icon.AddComponent<GraphIcon>();
         graph.icon.name_text = NcText(icon, "Text", "");
-        graph.icon.leftNodes = Nc(icon, "LeftNodes").transform;
-        graph.icon.rightNodes = Nc(icon, "RightNodes").transform;
+        graph.icon.leftNodes = Child(icon, "LeftNodes").transform;
+        graph.icon.rightNodes = Child(icon, "RightNodes").transform;
         icon.SetActive(false);
-        GameObject container = Nc(ncGraph, "Container");
+        GameObject container = Child(ncGraph, "Container");
         graph.Container = container.AddComponent<ComponentContainer>();
-        graph.Container.leftNodes = Nc(container, "LeftNodes").transform;
-        graph.Container.rightNodes = Nc(container, "RightNodes").transform;
+        graph.Container.leftNodes = Child(container, "LeftNodes").transform;
+        graph.Container.rightNodes = Child(container, "RightNodes").transform;
 
         ncLocalVar = NcVariable<LocalVariableGo>("LocalVariable");
         ncPublicVar = NcVariable<PublicVariableGo>("PublicVariable");
@@ -50,13 +50,13 @@ static partial class UIScene
 
     static partial void BuildNodeCanvas(GameObject canvas)
     {
-        GameObject nodes = Nc(canvas, "NodesComponent");
+        GameObject nodes = Child(canvas, "NodesComponent");
         nodes.AddComponent<ComponentContainer>();
-        Transform components = Nc(nodes, "Components").transform;
-        Transform graphs = Nc(nodes, "Graphs").transform;
-        Transform lines = Nc(nodes, "Lines").transform;
+        Transform components = Child(nodes, "Components").transform;
+        Transform graphs = Child(nodes, "Graphs").transform;
+        Transform lines = Child(nodes, "Lines").transform;
 
-        GameObject manager = Nc(canvas, "Manager");
+        GameObject manager = Child(canvas, "Manager");
         MainManager main = manager.AddComponent<MainManager>();
         LineManager lineManager = manager.AddComponent<LineManager>();
         MouseManager mouse = manager.AddComponent<MouseManager>();
@@ -73,19 +73,19 @@ static partial class UIScene
         top.component_audio = ncAudio;
         top.graphPrefab = ncGraph;
 
-        GameObject go = Nc(canvas, "Menu_Line");
+        GameObject go = Child(canvas, "Menu_Line");
         main.menu_line = go.AddComponent<Menu_Line>();
         NcBut(go, "Delete", main.menu_line.DeleteLine);
         go.SetActive(false);
 
-        go = Nc(canvas, "Menu_Add");
+        go = Child(canvas, "Menu_Add");
         main.menu_add = go.AddComponent<Menu_Add>();
         main.menu_add.butObj = ncAddBut;
         main.menu_add.butImageObj = ncAddPanel;
-        main.menu_add.gridObj = Nc(go, "Grid");
+        main.menu_add.gridObj = Child(go, "Grid");
         go.SetActive(false);
 
-        go = Nc(canvas, "Menu_Component");
+        go = Child(canvas, "Menu_Component");
         Menu_Component mc = main.menu_component = go.AddComponent<Menu_Component>();
         mc.backObj = main.menu_add.gameObject;
         mc.graph_Prefab = ncGraph;
@@ -98,7 +98,7 @@ static partial class UIScene
         mc.button_mergeComponent.AddComponent<CanvasGroup>();
         go.SetActive(false);
 
-        go = Nc(canvas, "Menu_Graph");
+        go = Child(canvas, "Menu_Graph");
         Menu_Graph mg = main.menu_graph = go.AddComponent<Menu_Graph>();
         NcBut(go, "AddInput", () => mg.AddInputNode("输入"));
         NcBut(go, "AddOutput", () => mg.AddOutputNode("输出"));
@@ -107,10 +107,10 @@ static partial class UIScene
         NcBut(go, "Variable", mg.VariableManager);
         go.SetActive(false);
 
-        go = Nc(canvas, "VariableManagerPanel");
+        go = Child(canvas, "VariableManagerPanel");
         VariableManagerPanel vp = main.variableManagerPanel = go.AddComponent<VariableManagerPanel>();
         vp.variablePrefab = ncLocalVar;
-        vp.variableContainer = Nc(go, "Content").transform;
+        vp.variableContainer = Child(go, "Content").transform;
         vp.variableContainer.gameObject.AddComponent<ToggleGroup>();
         NcBut(go, "Add", vp.AddVariable);
         NcBut(go, "Remove", vp.RemoveVariable);
@@ -118,10 +118,10 @@ static partial class UIScene
         NcBut(go, "Cancel", vp.Cancel);
         go.SetActive(false);
 
-        go = Nc(canvas, "PublicVariableManagerPanel");
+        go = Child(canvas, "PublicVariableManagerPanel");
         PublicVariableManagerPanel pp = main.publicVariableManagerPanel = go.AddComponent<PublicVariableManagerPanel>();
         pp.variablePrefab = ncPublicVar;
-        pp.container = Nc(go, "Content").transform;
+        pp.container = Child(go, "Content").transform;
         pp.container.gameObject.AddComponent<ToggleGroup>();
         NcBut(go, "Add", pp.OnAddVariableButton);
         NcBut(go, "Remove", pp.OnRemoveVariableButton);
@@ -129,46 +129,39 @@ static partial class UIScene
         NcBut(go, "Cancel", pp.OnCancelButton);
         go.SetActive(false);
 
-        go = Nc(canvas, "SetVariablePanel");
+        go = Child(canvas, "SetVariablePanel");
         SetVariablePanel sp = main.setVariablePanel = go.AddComponent<SetVariablePanel>();
-        sp.input_name = Nc(go, "Name").AddComponent<InputField>();
-        sp.input_value = Nc(go, "Value").AddComponent<InputField>();
-        sp.dropdown_type = Nc(go, "Type").AddComponent<Dropdown>();
+        sp.input_name = Child(go, "Name").AddComponent<InputField>();
+        sp.input_value = Child(go, "Value").AddComponent<InputField>();
+        sp.dropdown_type = Child(go, "Type").AddComponent<Dropdown>();
         foreach (string option in new[] { "_int", "_float", "_string" }) sp.dropdown_type.options.Add(new Dropdown.OptionData(option));
         sp.dropdown_type.onValueChanged.AddListener(sp.VayTypeChange);
         NcBut(go, "Confirm", sp.OnConfirmButton);
         NcBut(go, "Cancel", sp.OnCancelButton);
         go.SetActive(false);
 
-        go = Nc(canvas, "SelectFrame");
+        go = Child(canvas, "SelectFrame");
         go.AddComponent<Image>();
         go.AddComponent<SelectFrame>();
         mouse.selectFrame = go.GetComponent<RectTransform>();
 
-        go = Nc(canvas, "Prompt");
+        go = Child(canvas, "Prompt");
         go.AddComponent<Prompt>().text = go.AddComponent<Text>();
         go.GetComponent<Text>().enabled = false;
 
         // After Manager: TopFrameUI.Awake loads the canvas through TopFrame.Instance.
-        go = Nc(canvas, "TopFrameUI");
+        go = Child(canvas, "TopFrameUI");
         NcBut(go, "Save", top.Save);
         NcBut(go, "Load", top.Load);
         NcBut(go, "PublicVariable", top.OnPublicVariableButton);
-        GameObject prefabBut = NcBut(Nc(Nc(go, "Mask"), "Grid"), "prefabBut", null);
+        GameObject prefabBut = NcBut(Child(Child(go, "Mask"), "Grid"), "prefabBut", null);
         prefabBut.SetActive(false);
         go.AddComponent<TopFrameUI>();
     }
 
-    static GameObject Nc(GameObject parent, string name)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go;
-    }
-
     static Text NcText(GameObject parent, string name, string text)
     {
-        Text t = Nc(parent, name).AddComponent<Text>();
+        Text t = Child(parent, name).AddComponent<Text>();
         t.text = text;
         return t;
     }
@@ -176,7 +169,7 @@ static partial class UIScene
     /// <summary>A Button with a child Text of its name, its click calling action.</summary>
     static GameObject NcBut(GameObject parent, string name, UnityAction action)
     {
-        GameObject go = Nc(parent, name);
+        GameObject go = Child(parent, name);
         Button button = go.AddComponent<Button>();
         NcText(go, "Text", name);
         if (action != null) button.onClick.AddListener(action);
@@ -185,7 +178,7 @@ static partial class UIScene
 
     static RectTransform NcLinePart(GameObject line, string name)
     {
-        GameObject go = Nc(line, name);
+        GameObject go = Child(line, name);
         go.AddComponent<Image>();
         go.AddComponent<ChildLine>();
         return go.GetComponent<RectTransform>();

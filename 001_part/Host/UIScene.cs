@@ -25,6 +25,14 @@ static partial class UIScene
         BuildNodeCanvas(canvas);
     }
 
+    /// <summary>A new object under parent.</summary>
+    public static GameObject Child(GameObject parent, string name)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        return go;
+    }
+
     static partial void ARAssets();
     static partial void LightAssets();
     static partial void MaterialAssets();
