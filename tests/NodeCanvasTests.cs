@@ -139,6 +139,15 @@ public class NodeCanvasTests
     }
 
     [Fact]
+    public void MergingABlockDropsTheWiresOfItsAddedPortsToBlocksOutside()
+    {
+        string selectB = "down Canvas/NodesComponent\nmouse 1100 400\npress 0\nframes 1\nmouse 1300 200\nframes 1\nrelease 0\nframes 1\n";
+        HostRun run = Run(Blocks + AB + selectB + "down " + B + " 1\nclick Canvas/Menu_Component/Merge\nframes 1\ndump Canvas/NodesComponent");
+        Assert.Contains("Graph(Clone)", Dumps(run)[0]);
+        Assert.DoesNotContain("Line(Clone)", Dumps(run)[0]);
+    }
+
+    [Fact]
     public void GroupVariablesAreAddedSetAndRemoved()
     {
         const string P = "Canvas/VariableManagerPanel", S = "Canvas/SetVariablePanel";
