@@ -90,13 +90,17 @@ public class MaterialTests : IClassFixture<MaterialServerRun>
     public void DownloadingAGoodUnpacksItIntoModelWithItsNameAndListsIt()
     {
         server.Start();
-        HostRun run = HostRun.Run("AR", "tom", Chairs + "click Canvas/EnvironmentObjUI/GoodsGrid/木椅\nframes 3\ndump Canvas/ProjectUI");
+        HostRun run = HostRun.Run("AR", "tom", Chairs + "click Canvas/EnvironmentObjUI/GoodsGrid/木椅\nframes 3\n"
+            + "click Canvas/EnvironmentObjUI/TypeGrid/灯具/台灯\nframes 3\nclick Canvas/EnvironmentObjUI/GoodsGrid/台灯\nframes 3\ndump Canvas/ProjectUI");
         string model = Path.Combine(run.Project, "Model");
         Assert.True(File.Exists(Path.Combine(model, "chair/chair.obj")));
         Assert.Equal("木椅", File.ReadAllText(Path.Combine(model, "chair/Name.txt")));
         Assert.False(File.Exists(Path.Combine(model, "chair.zip")));
         Assert.Contains("text=\"木椅\"", run.Line("chair"));
         Assert.Contains("\"objName\":\"chair\"", File.ReadAllText(Path.Combine(run.Project, "nameData.txt")));
+        // Animation "1" goes to ABModel/.
+        Assert.Equal("台灯", File.ReadAllText(Path.Combine(run.Project, "ABModel/lamp/Name.txt")));
+        Assert.Contains("text=\"台灯\"", run.Line("lamp"));
     }
 
     [Fact]
