@@ -8,54 +8,46 @@ static partial class UIScene
     static partial void LightAssets()
     {
         GameObject panel = Player.Asset("MainLightUI");
-        GameObject text = new GameObject("Name");
-        text.transform.SetParent(panel.transform, false);
-        panel.AddComponent<MainLightUI>().nameText = text.AddComponent<Text>();
+        panel.AddComponent<MainLightUI>().nameText = Child(panel, "Name").AddComponent<Text>();
         Player.AddBundleAsset(panel);
     }
 
     static partial void BuildLights(GameObject canvas)
     {
-        System.Func<GameObject, string, GameObject> child = (parent, name) =>
-        {
-            GameObject go = new GameObject(name);
-            go.transform.SetParent(parent.transform, false);
-            return go;
-        };
         // The template LightOnDrag clones: three gizmos (hidden), the name nodes and LightObj for the Light.
-        GameObject template = child(canvas, "PanelLightObj");
+        GameObject template = Child(canvas, "PanelLightObj");
         foreach (string name in new[] { "DirectionalLight", "PointLight", "SpotLight" })
         {
-            GameObject gizmo = child(template, name);
+            GameObject gizmo = Child(template, name);
             gizmo.AddComponent<MeshRenderer>();
             gizmo.SetActive(false);
         }
         foreach (string name in new[] { "Directional", "Point", "Spot", "LightObj" })
-            child(template, name);
+            Child(template, name);
         template.AddComponent<MCamera>().enabled = false;
         template.SetActive(false);
 
         // The light menu: an entry closes it, the button opens it again.
-        GameObject menu = child(canvas, "LightMenu");
+        GameObject menu = Child(canvas, "LightMenu");
         foreach (string name in new[] { "Directional", "Point", "Spot" })
-            child(menu, name).AddComponent<LightOnDrag>();
+            Child(menu, name).AddComponent<LightOnDrag>();
         menu.SetActive(false);
-        child(canvas, "LightButton").AddComponent<Button>().onClick.AddListener(() => menu.SetActive(true));
+        Child(canvas, "LightButton").AddComponent<Button>().onClick.AddListener(() => menu.SetActive(true));
 
-        GameObject attribute = child(canvas, "AttributeUI");
+        GameObject attribute = Child(canvas, "AttributeUI");
         AttributeUI attributeUI = attribute.AddComponent<AttributeUI>();
-        attributeUI.nameText = child(attribute, "Name").AddComponent<Text>();
-        attributeUI.mask = child(attribute, "Mask");
-        child(attributeUI.mask, "Grid");
+        attributeUI.nameText = Child(attribute, "Name").AddComponent<Text>();
+        attributeUI.mask = Child(attribute, "Mask");
+        Child(attributeUI.mask, "Grid");
         attributeUI.mask.SetActive(false);
 
         new GameObject("transform");
         GameObject sun = new GameObject("Directional light");
         lightCamera cameras = sun.AddComponent<lightCamera>();
-        cameras.top_camera = child(sun, "TopCamera");
+        cameras.top_camera = Child(sun, "TopCamera");
         cameras.top_camera.AddComponent<Camera>();
         cameras.top_camera.transform.eulerAngles = new Vector3(90, 0, 0);
-        cameras.forward_camera = child(sun, "ForwardCamera");
+        cameras.forward_camera = Child(sun, "ForwardCamera");
         cameras.forward_camera.AddComponent<Camera>();
         cameras.forward_camera.SetActive(false);
 
