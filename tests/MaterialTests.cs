@@ -104,6 +104,16 @@ public class MaterialTests : IClassFixture<MaterialServerRun>
     }
 
     [Fact]
+    public void TwoDownloadsClickedInOneFrameEachUnpackIntoTheFolderOfTheirAnimation()
+    {
+        server.Start();
+        HostRun run = HostRun.Run("AR", "tom", Chairs + "click Canvas/EnvironmentObjUI/PageGrid/2\nframes 3\n"
+            + "click Canvas/EnvironmentObjUI/GoodsGrid/沙发\nclick Canvas/EnvironmentObjUI/GoodsGrid/摇椅\nframes 3");
+        Assert.Equal("沙发", File.ReadAllText(Path.Combine(run.Project, "Model/sofa/Name.txt")));
+        Assert.Equal("摇椅", File.ReadAllText(Path.Combine(run.Project, "ABModel/rocker/Name.txt")));
+    }
+
+    [Fact]
     public void RefusedDownloadsLeaveNothingBehind()
     {
         server.Start();

@@ -215,12 +215,16 @@ public class NodeCanvasTests
     public void SaveWritesSevenLinesAndLoadRebuildsTheCanvas()
     {
         // After the merge B is the only block on the canvas; its output is wired to its own input.
-        HostRun run = Run(Blocks + Merge + Wire(A + "/RightNode(Clone)", A + "/LeftNode(Clone)") + "click Canvas/TopFrameUI/Save\nframes 1\ndump Canvas/Prompt");
+        HostRun run = Run(Blocks + Merge + Wire(A + "/RightNode(Clone)", A + "/LeftNode(Clone)") + "click Canvas/TopFrameUI/Save\nframes 1\ndump Canvas/Prompt\n"
+            // An edit after the save, then Load in the same run.
+            + "mouse 800 300\ndown " + Pal + "1\nup " + Pal + "1\nframes 1\nclick Canvas/TopFrameUI/Load\nframes 2\ndump Canvas/NodesComponent\ndump Canvas/Prompt");
         string[] data = Data(run);
         Assert.Equal(7, data.Length);
         Assert.Contains("text=\"保存成功！\"", Dumps(run)[0]);
         HostRun again = Run("frames 100\ndump Canvas/NodesComponent\ndump Canvas/Prompt\ncall Canvas/Manager MainManager.GetID", run.Project);
         string[] d = Dumps(again);
+        Assert.Equal(d[0], Dumps(run)[1]);
+        Assert.Contains("text=\"加载成功！\"", Dumps(run)[2]);
         Assert.Contains("Graph(Clone) [Graph]", d[0]);
         Assert.Contains("Container [ComponentContainer] pos=(0.0, 0.0, 0.0) size=(170.0, 110.0)", d[0]);
         Assert.Contains("          Text [Text] text=\"模型:示例模型\"", d[0]);

@@ -26,6 +26,7 @@ public class DownLoadMaterial : MonoBehaviour
         public string szZipName;
         public string szProductName;
         public bool bGetModel;
+        public string szAnimation;
         public LoadInfo(string categoryId, string productId, string zipName, string productName)
         {
             szCategoryId = categoryId;
@@ -49,8 +50,6 @@ public class DownLoadMaterial : MonoBehaviour
         }
     }
     private List<LoadInfo> m_loadList = new List<LoadInfo>();
-
-    private String animation;
     void Awake()
     {
         Instance = this;
@@ -89,9 +88,6 @@ public class DownLoadMaterial : MonoBehaviour
     public void Load(string model_path, string file_name, string productName, string categoryId, string productId, string _animation)
     {
 
-        // Stored in one field, so the last Load call decides the target folder for every unzip
-        // still pending. "0" targets Model/ and "1" targets ABModel/.
-        animation = _animation;
         HTTPRequest req = new HTTPRequest(new Uri(model_path), OnLoadCompleted);
         req.OnProgress = OnLoadProgress;
         req.IsCookiesEnabled = false;
@@ -102,6 +98,8 @@ public class DownLoadMaterial : MonoBehaviour
         // A second Load for the same pair reuses the existing entry. Its completion is then
         // ignored through bLoadCompleted.
         AddLoadInfo(categoryId, productId, file_name, productName);
+        // "0" targets Model/ and "1" targets ABModel/.
+        GetLoadInfo(categoryId, productId).szAnimation = _animation;
         req.Send();
 
     }
@@ -143,12 +141,12 @@ public class DownLoadMaterial : MonoBehaviour
         UnZipArgs args = data as UnZipArgs;
         string btnPath = string.Empty;
         string strPath = string.Empty;
-        if (animation == "0")
+        if (args.loadInfo.szAnimation == "0")
         {
             btnPath = all_project.btn_path + "Model/" + args.loadInfo.szZipName;
             strPath = all_project.btn_path + "Model/";
         }
-        else if (animation == "1")
+        else if (args.loadInfo.szAnimation == "1")
         {
             btnPath = all_project.btn_path + "ABModel/" + args.loadInfo.szZipName;
             strPath = all_project.btn_path + "ABModel/";

@@ -127,6 +127,7 @@ namespace UnityEngine
             Input.NextFrame();
             Time.frameCount++;
             Time.time += Time.deltaTime;
+            RemoveDestroyed();
             List<MonoBehaviour> live = objects.Where(go => go.Live && go.activeInHierarchy)
                 .SelectMany(go => go.components.OfType<MonoBehaviour>()).ToList();
             foreach (MonoBehaviour m in live)
@@ -142,9 +143,15 @@ namespace UnityEngine
                 LoadScene(loadingScene);
                 op.isDone = true;
             }
+            RemoveDestroyed();
+            if (OnFrame != null) Guard(OnFrame);
+        }
+
+        /// <summary>What was destroyed goes before the next scripts and coroutines run.</summary>
+        static void RemoveDestroyed()
+        {
             foreach (Object o in destroyQueue.ToList()) Remove(o);
             destroyQueue.Clear();
-            if (OnFrame != null) Guard(OnFrame);
         }
 
         static void Remove(Object o)
