@@ -99,10 +99,10 @@ public class ARTests
             "click Canvas/ARHelpUI/CloseButton1\nframes 1\ndump Canvas/ARHelpUI\nclick Canvas/ARUI/HelpButton\nframes 1\n" +
             "dump Canvas/ARHelpUI\nclick Canvas/ARHelpUI/CloseButton2\nframes 1\ndump Canvas/ARHelpUI");
         Assert.Contains("OpenURL: http://forum.example/forum-2-1.html", run.Output);
-        string[] dumps = run.Output.Split(new[] { "> dump Canvas/ARHelpUI" }, System.StringSplitOptions.None);
-        Assert.StartsWith("\nARHelpUI [ARHelpUI] (inactive)", dumps[1]);
-        Assert.StartsWith("\nARHelpUI [ARHelpUI] pos", dumps[2]);
-        Assert.StartsWith("\nARHelpUI [ARHelpUI] (inactive)", dumps[3]);
+        string[] dumps = run.Dumps();
+        Assert.StartsWith("Canvas/ARHelpUI\nARHelpUI [ARHelpUI] (inactive)", dumps[0]);
+        Assert.StartsWith("Canvas/ARHelpUI\nARHelpUI [ARHelpUI] pos", dumps[1]);
+        Assert.StartsWith("Canvas/ARHelpUI\nARHelpUI [ARHelpUI] (inactive)", dumps[2]);
     }
 
     [Fact]
@@ -147,10 +147,10 @@ public class ARTests
         HostRun run = HostRun.Run("AR", "tom", Open + "call Canvas/ProgressBarUI_file ProgressBarUI_fileUI.SetSlider 50\nframes 4\n" +
             "dump Canvas/ProgressBarUI_file/BackImage/BackSlider\nframes 20\ndump Canvas/ProgressBarUI_file/BackImage/BackSlider\n" +
             "call Canvas/ProgressBarUI_file ProgressBarUI_fileUI.SetSlider 5\nframes 20\ndump Canvas/ProgressBarUI_file/BackImage/BackSlider");
-        string[] dumps = run.Output.Split(new[] { "> dump" }, System.StringSplitOptions.None);
-        Assert.Contains("value=0 ", dumps[1]);
+        string[] dumps = run.Dumps();
+        Assert.Contains("value=0 ", dumps[0]);
+        Assert.Contains("value=0.1 ", dumps[1]);
         Assert.Contains("value=0.1 ", dumps[2]);
-        Assert.Contains("value=0.1 ", dumps[3]);
     }
 
     [Fact]

@@ -61,6 +61,13 @@ public class HostRun
         return run;
     }
 
+    /// <summary>The text each dump printed, in order.</summary>
+    public string[] Dumps()
+    {
+        return Output.Split(new[] { "> dump " }, StringSplitOptions.None).Skip(1)
+            .Select(s => s.Split(new[] { "\n> " }, 2, StringSplitOptions.None)[0]).ToArray();
+    }
+
     /// <summary>The dump line of the object at the end of path (its name followed by " [").</summary>
     public string Line(string name)
     {

@@ -35,13 +35,6 @@ public class NodeCanvasTests
         return run;
     }
 
-    /// <summary>The text each dump printed, in order.</summary>
-    static string[] Dumps(HostRun run)
-    {
-        return run.Output.Split(new[] { "> dump " }, StringSplitOptions.None).Skip(1)
-            .Select(s => s.Split(new[] { "\n> " }, 2, StringSplitOptions.None)[0]).ToArray();
-    }
-
     static int Count(string text, string part)
     {
         return text.Split(new[] { part }, StringSplitOptions.None).Length - 1;
@@ -65,7 +58,7 @@ public class NodeCanvasTests
     public void DraggingAPaletteEntryPlacesABlockWithItsPorts()
     {
         HostRun run = Run("frames 100\nmouse 400 300\ndown " + Pal + "2\ndrag " + Pal + "2\nup " + Pal + "2\nframes 1\ndump " + A);
-        string block = Dumps(run)[0];
+        string block = run.Dumps()[0];
         Assert.Contains("text=\"模型:示例模型\"", block);
         Assert.Equal(3, Count(block, "RightNode(Clone) [Node]"));
         Assert.Contains("text=\"点击\"", block);
@@ -79,7 +72,7 @@ public class NodeCanvasTests
         HostRun run = Run(Blocks + "mouse 800 500\ndown " + A + "/RightNode(Clone)\nframes 1\ndump " + Lines + "\nenter " + B + "/LeftNode(Clone)\ndump " + Lines
             + "\nup " + A + "/RightNode(Clone)\nframes 1\ndump " + Lines + "\nenter " + Lines + "/Line(Clone)/Middle\ndump " + Lines
             + "\n" + Wire(A + "/RightNode(Clone)#1", "Canvas") + "dump " + Lines);
-        string[] d = Dumps(run);
+        string[] d = run.Dumps();
         Assert.Contains("Right [Image ChildLine] color=" + White + " pos=(800.0, 500.0, 0.0)", d[0]);
         Assert.Contains(Green, d[1]);
         Assert.Equal(1, Count(d[2], "Line(Clone) [Line]"));
@@ -93,7 +86,7 @@ public class NodeCanvasTests
     {
         HostRun run = Run(Blocks + AB + "down " + Lines + "/Line(Clone)/Left 1\ndump Canvas/Menu_Line\nclick Canvas/Menu_Line/Delete\nframes 1\ndump " + Lines
             + "\nclick Canvas/TopFrameUI/Save");
-        string[] d = Dumps(run);
+        string[] d = run.Dumps();
         Assert.DoesNotContain("(inactive)", d[0]);
         Assert.DoesNotContain("Line(Clone)", d[1]);
         Assert.Equal("[]", Data(run)[1]);
@@ -106,7 +99,7 @@ public class NodeCanvasTests
         string add = "down " + A + " 1\nclick Canvas/Menu_Component/Add\nframes 1\nclick Canvas/Menu_Add/Grid/AddPanel(Clone)/AddButton(Clone)\n";
         HostRun run = Run(Blocks + add + add + add + add + "frames 1\ndump " + A + "\n" + Wire(B + "/RightNode(Clone)", A + "/LeftNode(Clone)")
             + "down " + A + " 1\nclick Canvas/Menu_Component/Delete\nframes 1\ndump Canvas/NodesComponent\nclick Canvas/TopFrameUI/Save");
-        string[] d = Dumps(run);
+        string[] d = run.Dumps();
         Assert.Equal(4, Count(d[0], "LeftNode(Clone) [Node]"));
         Assert.Contains("LeftNode(Clone) [Node] pos=(15.0, -95.0, 0.0)", d[0]);
         Assert.Contains("text=\"播放\"", d[0]);
@@ -124,7 +117,7 @@ public class NodeCanvasTests
             + "down " + G + " 1\nclick Canvas/Menu_Graph/Variable\ndump Canvas/VariableManagerPanel\ndump " + G + "/Container\n"
             + "down " + G + " 1\nclick Canvas/Menu_Graph/DeleteKeep\nframes 1\ndump Canvas/NodesComponent\n"
             + Merge + "down " + G + " 1\nclick Canvas/Menu_Graph/Delete\nframes 1\ndump Canvas/NodesComponent");
-        string[] d = Dumps(run);
+        string[] d = run.Dumps();
         Assert.Contains("text=\"模型:示例模型\"", d[0]);
         Assert.Contains("Container [ComponentContainer] pos=(0.0, 0.0, 0.0) size=(170.0, 110.0)", d[0]);
         Assert.DoesNotContain("(inactive)", d[1].Split('\n')[0]);
@@ -143,8 +136,8 @@ public class NodeCanvasTests
     {
         string selectB = "down Canvas/NodesComponent\nmouse 1100 400\npress 0\nframes 1\nmouse 1300 200\nframes 1\nrelease 0\nframes 1\n";
         HostRun run = Run(Blocks + AB + selectB + "down " + B + " 1\nclick Canvas/Menu_Component/Merge\nframes 1\ndump Canvas/NodesComponent");
-        Assert.Contains("Graph(Clone)", Dumps(run)[0]);
-        Assert.DoesNotContain("Line(Clone)", Dumps(run)[0]);
+        Assert.Contains("Graph(Clone)", run.Dumps()[0]);
+        Assert.DoesNotContain("Line(Clone)", run.Dumps()[0]);
     }
 
     [Fact]
@@ -154,7 +147,7 @@ public class NodeCanvasTests
         HostRun run = Run(Blocks + Merge + "down " + G + " 1\nclick Canvas/Menu_Graph/Variable\nclick " + P + "/Add\ndump " + S
             + "\ntype " + S + "/Name speed\nchoose " + S + "/Type 2\ndump " + S + "/Value\ntype " + S + "/Value fast\nclick " + S + "/Confirm\n"
             + "click " + P + "/Add\nclick " + S + "/Cancel\nclick " + P + "/Remove\nframes 1\ndump " + P + "/Content\nclick Canvas/TopFrameUI/Save");
-        string[] d = Dumps(run);
+        string[] d = run.Dumps();
         Assert.Contains("input=\"Untitled\"", d[0]);
         Assert.Contains("input=\"0\"", d[0]);
         Assert.Contains("input=\"\"", d[1]);
@@ -172,7 +165,7 @@ public class NodeCanvasTests
         HostRun run = Run(Blocks + Merge + open + "click " + P + "/Add\ntype " + S + "/Name \nclick " + S + "/Confirm\ndump Canvas/Prompt\ndump " + S
             + "\nclick " + S + "/Cancel\nclick " + P + "/Cancel\n" + open + "click " + P + "/Remove\ndump Canvas/Prompt\n"
             + string.Concat(Enumerable.Repeat("click " + P + "/Add\n", 21)) + "dump Canvas/Prompt\nframes 130\ndump Canvas/Prompt\ndump " + P + "/Content");
-        string[] d = Dumps(run);
+        string[] d = run.Dumps();
         Assert.Contains("text=\"变量名和变量值不能为空\"", d[0]);
         Assert.DoesNotContain("(inactive)", d[1].Split('\n')[0]);
         Assert.Contains("text=\"请选择需要删除的变量\"", d[2]);
@@ -189,8 +182,8 @@ public class NodeCanvasTests
             + "/Confirm\nclick " + P + "/Add\nclick " + P + "/Remove\nclick Canvas/TopFrameUI/Save");
         Assert.Matches("^\\[\\{\"id\":\"\\d+\",\"name\":\"count\",\"type\":0,\"value\":\"7\"\\}\\]$", Data(run)[3]);
         HostRun again = Run("frames 100\ndump " + P + "/Content", run.Project);
-        Assert.Equal(1, Count(Dumps(again)[0], "PublicVariable(Clone)"));
-        Assert.Contains("text=\"count\"", Dumps(again)[0]);
+        Assert.Equal(1, Count(again.Dumps()[0], "PublicVariable(Clone)"));
+        Assert.Contains("text=\"count\"", again.Dumps()[0]);
     }
 
     [Fact]
@@ -199,7 +192,7 @@ public class NodeCanvasTests
         HostRun run = Run(Blocks + AB + Select + "dump Canvas/NodesComponent/Components\nmouse 20 30\ndown Canvas/NodesComponent\npress 1\nframes 1\nmouse 70 10\nframes 1\nrelease 1\n"
             + "scroll -0.3\nframes 1\ndump Canvas/NodesComponent\nscroll -1\nframes 1\ndump Canvas/NodesComponent/Graphs\nscroll 2\nframes 1\ndump Canvas/NodesComponent/Graphs\n"
             + "down " + B + " 1\nclick Canvas/Menu_Component/DeleteSelected\nframes 1\ndump Canvas/NodesComponent");
-        string[] d = Dumps(run);
+        string[] d = run.Dumps();
         Assert.Contains("G_Component] color=RGBA(0.000, 1.000, 1.000, 1.000)", d[0]);
         Assert.Equal(1, Count(d[0], "G_Component] color=" + White));
         Assert.Contains("NodesComponent [ComponentContainer] pos=(50.0, -20.0, 0.0)", d[1]);
@@ -220,11 +213,12 @@ public class NodeCanvasTests
             + "mouse 800 300\ndown " + Pal + "1\nup " + Pal + "1\nframes 1\nclick Canvas/TopFrameUI/Load\nframes 2\ndump Canvas/NodesComponent\ndump Canvas/Prompt");
         string[] data = Data(run);
         Assert.Equal(7, data.Length);
-        Assert.Contains("text=\"保存成功！\"", Dumps(run)[0]);
+        string[] saved = run.Dumps();
+        Assert.Contains("text=\"保存成功！\"", saved[0]);
         HostRun again = Run("frames 100\ndump Canvas/NodesComponent\ndump Canvas/Prompt\ncall Canvas/Manager MainManager.GetID", run.Project);
-        string[] d = Dumps(again);
-        Assert.Equal(d[0], Dumps(run)[1]);
-        Assert.Contains("text=\"加载成功！\"", Dumps(run)[2]);
+        string[] d = again.Dumps();
+        Assert.Equal(d[0], saved[1]);
+        Assert.Contains("text=\"加载成功！\"", saved[2]);
         Assert.Contains("Graph(Clone) [Graph]", d[0]);
         Assert.Contains("Container [ComponentContainer] pos=(0.0, 0.0, 0.0) size=(170.0, 110.0)", d[0]);
         Assert.Contains("          Text [Text] text=\"模型:示例模型\"", d[0]);
@@ -245,7 +239,7 @@ public class NodeCanvasTests
             + "{\"id\":\"30\",\"name\":\"inner\",\"parent_graph\":\"29\",\"componentList\":[\"10\"],\"x\":20,\"y\":-30,\"width\":200,\"height\":100,\"isOpen\":0,"
             + "\"rightNodeList\":[{\"id\":\"31\",\"type\":1,\"nodeName\":\"r\",\"linesID\":[\"40\"]}]}]",
             "[]", "12", "-7", "99" }));
-        string[] d = Dumps(Run("frames 100\ndump Canvas/NodesComponent", project));
+        string[] d = Run("frames 100\ndump Canvas/NodesComponent", project).Dumps();
         string inner = d[0].Substring(d[0].IndexOf("Graph(Clone)", d[0].IndexOf("Graph(Clone)") + 1));
         Assert.Contains("NodesComponent [ComponentContainer] pos=(12.0, -7.0, 0.0)", d[0]);
         Assert.Contains("Graph(Clone) [Graph] pos=(20.0, -30.0, 0.0)", inner);
@@ -262,7 +256,7 @@ public class NodeCanvasTests
         HostRun again = Run("frames 100\nmouse 400 300\ndown " + Pal + "2\nup " + Pal + "2\nclick Canvas/TopFrameUI/Load\nframes 2\ndump Canvas/NodesComponent/Components",
             Project("[]\r\n[]\r\n[]"));
         Assert.Equal(2, Count(again.Output, "Warning: 文件读取失败："));
-        Assert.Contains("示例模型", Dumps(again)[0]);
+        Assert.Contains("示例模型", again.Dumps()[0]);
         Assert.Contains("Warning: 文件读取失败：Could not find file", Run("frames 100").Output);
     }
 
@@ -273,7 +267,7 @@ public class NodeCanvasTests
         HostRun run = Run(Blocks + "down " + A + "/RightNode(Clone)\nenter " + A + "/RightNode(Clone)#1\ndump " + Lines + "\nup " + A + "/RightNode(Clone)\nframes 1\n"
             + AB + AB + "dump " + Lines + "\n" + Merge + "down " + G + " 1\nclick Canvas/Menu_Graph/AddInput\ndown " + G + " 1\nclick Canvas/Menu_Graph/AddOutput\n"
             + Wire(a, A + "/LeftNode(Clone)") + Wire(a, gl) + "dump " + Lines + "\n" + Wire(a, gr) + Wire(gr, A + "/LeftNode(Clone)") + "dump " + Lines);
-        string[] d = Dumps(run);
+        string[] d = run.Dumps();
         Assert.DoesNotContain(Green, d[0]);
         Assert.Equal(1, Count(d[1], "Line(Clone) [Line]"));
         Assert.Equal(0, Count(d[2], "Line(Clone) [Line]"));
