@@ -27,6 +27,15 @@ public class ARTests
         // Only the AR scene makes the recognition image and its XML.
         Assert.DoesNotContain("识别图", vr.Output);
         Assert.False(File.Exists(Path.Combine(vr.Project, "AR.xml")));
+
+        // A built player ships StreamingAssets but not the script folder.
+        string player = HostRun.NewDir(), project = Path.Combine(player, "project");
+        foreach (string f in Directory.GetFiles(HostRun.Bin))
+            if (f.EndsWith(".dll") || f.EndsWith(".exe")) File.Copy(f, Path.Combine(player, Path.GetFileName(f)));
+        HostRun.CopyDir(Path.Combine(HostRun.Root, "001_part/Assets/StreamingAssets"), Path.Combine(player, "Assets/StreamingAssets"));
+        HostRun.CopyDir(Path.Combine(HostRun.Root, "001_part/Example"), project);
+        HostRun.Mono(Path.Combine(player, "591ARVR_Start.exe"), "AR tom \"" + project + "\"", player, Open + "quit\n");
+        Assert.Contains("<ui4>", Read(player, "tomCreate.config"));
     }
 
     [Fact]
@@ -70,6 +79,12 @@ public class ARTests
         Assert.Contains("scale=(2.0, 2.0, 2.0) euler=(0.0, 90.0, 0.0)", again.Line("示例模型"));
         Assert.Contains("<IdentifyObj_path>Model/IdentifyCube/IdentifyCube.obj</IdentifyObj_path>", File.ReadAllText(xml));
         Assert.Contains("\"path\":\"Model/IdentifyCube/IdentifyCube.obj\"", Read(first.Project, "arData.txt"));
+
+        // No texture path stored: the default image is loaded.
+        File.WriteAllText(xml, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(xml), "<IdentifyTexture_path>[^<]*", "<IdentifyTexture_path>"));
+        HostRun empty = HostRun.Run("AR", "tom", Open + "dump ParentObj", first.Project);
+        Assert.Contains("texture=\"光环4\"", empty.Line("识别图"));
+        Assert.DoesNotContain("Exception", empty.Output);
     }
 
     [Fact]
@@ -138,19 +153,28 @@ public class ARTests
         Assert.False(File.Exists(zip));
         Assert.False(File.Exists(image));
         Assert.False(File.Exists(project + "DestroyData.txt"));
+
+        // What is queued after GetDestroyData in the same run is queued alone.
+        HostRun.Run("AR", "tom", Open + "call NeedJson NeedJson.AddDestroy " + image + " " + zip +
+            "\ncall NeedJson NeedJson.GetDestroyData\ncall NeedJson NeedJson.AddDestroy " + project + "new.png " + project + "new.zip", project);
+        Assert.DoesNotContain("old.zip", Read(project, "DestroyData.txt"));
+        Assert.Contains("new.zip", Read(project, "DestroyData.txt"));
         Assert.DoesNotContain("Exception", run.Output);
     }
 
     [Fact]
-    public void FileProgressBarStepsOnceAfterATenthOfASecondWhileUnderThePercentage()
+    public void FileProgressBarStepsEveryTenthOfASecondWhileNotAboveThePercentage()
     {
         HostRun run = HostRun.Run("AR", "tom", Open + "call Canvas/ProgressBarUI_file ProgressBarUI_fileUI.SetSlider 50\nframes 4\n" +
-            "dump Canvas/ProgressBarUI_file/BackImage/BackSlider\nframes 20\ndump Canvas/ProgressBarUI_file/BackImage/BackSlider\n" +
+            "dump Canvas/ProgressBarUI_file/BackImage/BackSlider\nframes 2\ndump Canvas/ProgressBarUI_file/BackImage/BackSlider\nframes 40\n" +
+            "dump Canvas/ProgressBarUI_file/BackImage/BackSlider\n" +
             "call Canvas/ProgressBarUI_file ProgressBarUI_fileUI.SetSlider 5\nframes 20\ndump Canvas/ProgressBarUI_file/BackImage/BackSlider");
         string[] dumps = run.Dumps();
         Assert.Contains("value=0 ", dumps[0]);
         Assert.Contains("value=0.1 ", dumps[1]);
-        Assert.Contains("value=0.1 ", dumps[2]);
+        // 50 % is reached, so one more step is taken.
+        Assert.Contains("value=0.6 ", dumps[2]);
+        Assert.Contains("value=0.6 ", dumps[3]);
     }
 
     [Fact]

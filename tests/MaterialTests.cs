@@ -78,12 +78,15 @@ public class MaterialTests : IClassFixture<MaterialServerRun>
     public void PageButtonShowsItsPageIsDisabledAndFillsTheGoToField()
     {
         server.Start();
-        HostRun run = HostRun.Run("AR", "tom", Chairs + "click Canvas/EnvironmentObjUI/PageGrid/2\nframes 3\ndump Canvas/EnvironmentObjUI");
+        HostRun run = HostRun.Run("AR", "tom", Chairs + "click Canvas/EnvironmentObjUI/PageGrid/2\nframes 3\ndump Canvas/EnvironmentObjUI\n"
+            + "type Canvas/EnvironmentObjUI/GotoInputField \nframes 2");
         Assert.NotNull(run.Line("沙发"));
         Assert.Null(run.Line("木椅"));
         Assert.Contains("interactable=False", run.Line("2"));
         Assert.DoesNotContain("interactable=False", run.Line("1"));
         Assert.Contains("input=\"2\"", run.Line("GotoInputField"));
+        // An empty go-to field is passed over.
+        Assert.DoesNotContain("Exception", run.Output);
     }
 
     [Fact]
@@ -122,12 +125,16 @@ public class MaterialTests : IClassFixture<MaterialServerRun>
             // A zip name that leaves Model/.
             + zip + server.Token() + " ../../chair.zip 木椅 3 1 0\nframes 3\n"
             // A token the server did not issue: the download fails and is dropped.
-            + zip + "bad chair.zip 木椅 3 2 0\nframes 3\ndump Canvas/ProjectUI");
+            + zip + "bad chair.zip 木椅 3 2 0\nframes 3\n"
+            // An animation that is neither "0" nor "1" drops the download; the same good loads after it.
+            + zip.Replace("chair", "stool") + server.Token() + " stool.zip 圆凳 3 4 2\nframes 3\n"
+            + zip.Replace("chair", "stool") + server.Token() + " stool.zip 圆凳 3 4 0\nframes 3\ndump Canvas/ProjectUI");
         Assert.Contains("文件名无效！../../chair.zip", run.Output);
         Assert.False(File.Exists(Path.Combine(run.Dir, "chair.zip")));
         Assert.Contains("出错了！url = " + MaterialServerRun.Url + "goods/zip?name=chair.zip&token=bad", run.Output);
         Assert.False(Directory.Exists(Path.Combine(run.Project, "Model/chair")));
         Assert.Null(run.Line("chair"));
+        Assert.Contains("text=\"圆凳\"", run.Line("stool"));
     }
 
     [Fact]

@@ -97,13 +97,15 @@ public class NodeCanvasTests
     public void BlockMenuAddsNestedNodesGrowingTheBlockAndDeletesIt()
     {
         string add = "down " + A + " 1\nclick Canvas/Menu_Component/Add\nframes 1\nclick Canvas/Menu_Add/Grid/AddPanel(Clone)/AddButton(Clone)\n";
-        HostRun run = Run(Blocks + add + add + add + add + "frames 1\ndump " + A + "\n" + Wire(B + "/RightNode(Clone)", A + "/LeftNode(Clone)")
+        HostRun run = Run(Blocks + "scroll -1\nframes 1\n" + add + add + add + add + "frames 1\ndump " + A + "\n" + Wire(B + "/RightNode(Clone)", A + "/LeftNode(Clone)")
             + "down " + A + " 1\nclick Canvas/Menu_Component/Delete\nframes 1\ndump Canvas/NodesComponent\nclick Canvas/TopFrameUI/Save");
         string[] d = run.Dumps();
         Assert.Equal(4, Count(d[0], "LeftNode(Clone) [Node]"));
         Assert.Contains("LeftNode(Clone) [Node] pos=(15.0, -95.0, 0.0)", d[0]);
         Assert.Contains("text=\"播放\"", d[0]);
         Assert.Contains("size=(150.0, 110.0)", d[0]);
+        // Added on the zoomed-out canvas, the ports keep their own scale.
+        Assert.DoesNotContain("Node(Clone) [Node] pos=(15.0, -95.0, 0.0) scale", d[0]);
         Assert.Equal(1, Count(d[1], "Component_Model(Clone)"));
         Assert.Contains("text=\"显示\"", d[1]);
         Assert.DoesNotContain("Line(Clone)", d[1]);
@@ -113,8 +115,8 @@ public class NodeCanvasTests
     [Fact]
     public void GroupMenuAddsPortsAndDeletesTheGroupKeepingOrDroppingItsContents()
     {
-        HostRun run = Run(Blocks + AB + Merge + "dump " + G + "\ndown " + G + " 1\nclick Canvas/Menu_Graph/AddInput\ndown " + G + " 1\nclick Canvas/Menu_Graph/AddOutput\nframes 1\n"
-            + "down " + G + " 1\nclick Canvas/Menu_Graph/Variable\ndump Canvas/VariableManagerPanel\ndump " + G + "/Container\n"
+        HostRun run = Run(Blocks + AB + Merge + "dump " + G + "\nscroll -1\nframes 1\ndown " + G + " 1\nclick Canvas/Menu_Graph/AddInput\ndown " + G + " 1\nclick Canvas/Menu_Graph/AddOutput\nframes 1\n"
+            + "down " + G + " 1\nclick Canvas/Menu_Graph/Variable\ndump Canvas/VariableManagerPanel\ndump " + G + "/Container\nscroll 2\nframes 1\n"
             + "down " + G + " 1\nclick Canvas/Menu_Graph/DeleteKeep\nframes 1\ndump Canvas/NodesComponent\n"
             + Merge + "down " + G + " 1\nclick Canvas/Menu_Graph/Delete\nframes 1\ndump Canvas/NodesComponent");
         string[] d = run.Dumps();
@@ -124,6 +126,7 @@ public class NodeCanvasTests
         Assert.Contains("LeftNodes [] pos=(0.0, 0.0, 0.0)\n    LeftNode(Clone) [Node]", d[2]);
         Assert.Contains("text=\"输入\"", d[2]);
         Assert.Contains("text=\"输出\"", d[2]);
+        Assert.DoesNotContain("scale", d[2]);
         Assert.DoesNotContain("Graph(Clone)", d[3]);
         Assert.Equal(2, Count(d[3], "Component_Model(Clone)"));
         Assert.DoesNotContain("Graph(Clone)", d[4]);
@@ -235,11 +238,12 @@ public class NodeCanvasTests
         string project = Project(string.Join("\n", new[] {
             "[{\"id\":\"10\",\"name\":\"a\",\"type\":1,\"graphID\":\"30\",\"x\":5,\"y\":-6,\"rightNodeList\":[{\"id\":\"11\",\"type\":1,\"nodeName\":\"out\",\"linesID\":[\"40\"]}]}]",
             "[{\"id\":\"40\",\"nodeStartID\":\"11\",\"nodeEndID\":\"31\"}]",
-            "[{\"id\":\"29\",\"name\":\"outer\",\"child_graph\":[\"30\"],\"x\":100,\"y\":400,\"width\":300,\"height\":200,\"isOpen\":1},"
+            "[{\"id\":\"29\",\"name\":\"outer\",\"child_graph\":[\"30\"],\"x\":100,\"y\":400,\"width\":300,\"height\":200,\"isOpen\":1,"
+            + "\"leftNodeList\":[{\"id\":\"32\",\"type\":0,\"nodeName\":\"l\"}]},"
             + "{\"id\":\"30\",\"name\":\"inner\",\"parent_graph\":\"29\",\"componentList\":[\"10\"],\"x\":20,\"y\":-30,\"width\":200,\"height\":100,\"isOpen\":0,"
             + "\"rightNodeList\":[{\"id\":\"31\",\"type\":1,\"nodeName\":\"r\",\"linesID\":[\"40\"]}]}]",
             "[]", "12", "-7", "99" }));
-        string[] d = Run("frames 100\ndump Canvas/NodesComponent", project).Dumps();
+        string[] d = Run("frames 100\ndump Canvas/NodesComponent\nscroll -1\nframes 1\nclick Canvas/TopFrameUI/Load\nframes 2\ndump " + G + "/Container/LeftNodes", project).Dumps();
         string inner = d[0].Substring(d[0].IndexOf("Graph(Clone)", d[0].IndexOf("Graph(Clone)") + 1));
         Assert.Contains("NodesComponent [ComponentContainer] pos=(12.0, -7.0, 0.0)", d[0]);
         Assert.Contains("Graph(Clone) [Graph] pos=(20.0, -30.0, 0.0)", inner);
@@ -248,6 +252,9 @@ public class NodeCanvasTests
         Assert.Contains("Container [ComponentContainer] (inactive) pos=(0.0, 0.0, 0.0) size=(200.0, 100.0)", inner);
         Assert.Contains("Component_Model(Clone) [Image G_Component] color=" + White + " pos=(5.0, -6.0, 0.0)", inner);
         Assert.Contains("Line(Clone) [Line] (inactive)", d[0]);
+        // Loaded on the zoomed-out canvas, the group's ports keep their own scale.
+        Assert.Contains("LeftNode(Clone) [Node]", d[1]);
+        Assert.DoesNotContain("scale", d[1]);
     }
 
     [Fact]

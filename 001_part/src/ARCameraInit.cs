@@ -161,7 +161,7 @@ public class ARCameraInit : MonoBehaviour
     {
         if (textureObj == null)
         {
-            textureObj = GameObject.Find("ParentObj/识别图").gameObject;
+            textureObj = GameObject.Find("ParentObj/识别图");
         }
         if (UICreateXml.CreateInstance()._identifyData != null)
         {
@@ -245,7 +245,12 @@ public class ARCameraInit : MonoBehaviour
             url = "file://" + path.Replace("/", "\\") + pathStr;
             NeedJson.Instance.SetPathList("Texture", _identifyData.IdentifyTexture_path);
         }
-        // url is still unset when the stored texture path is empty, which SetTexture then splits.
+        else if (url == null)
+        {
+            // Nothing stored and nothing loaded yet: the default image that InitValue uses.
+            pathStr = "Texture\\光环4.jpg";
+            url = "file://" + path.Replace("/", "\\") + pathStr;
+        }
         ARUI.Instance.identifyStr = url;
         if (_identifyData.IdentifyObj_path != string.Empty)
         {

@@ -64,7 +64,7 @@ public class ARExportUI : MonoBehaviour
                         // becomes "Cube1".
                         while (objDic.ContainsKey(key))
                         {
-                            if (key == string.Empty)
+                            if (objTran.name.Replace("name:", string.Empty) == string.Empty)
                             {
                                 key = ParentObjTran.name + (++sum);
                             }
@@ -77,8 +77,8 @@ public class ARExportUI : MonoBehaviour
                         if (key.Split('.').Length > 1 && key.Split('.')[1].ToLower() == "obj" && NeedJson.Instance.GetName(key.Split('.')[0]) != string.Empty)
                         {
                             print(key.Split('.')[1].ToLower());
-                            objDic.Add(NeedJson.Instance.GetName(key), ParentObjTran.gameObject);
-                            objNameList.Add(NeedJson.Instance.GetName(key));
+                            objDic.Add(NeedJson.Instance.GetName(key.Split('.')[0]), ParentObjTran.gameObject);
+                            objNameList.Add(NeedJson.Instance.GetName(key.Split('.')[0]));
                         }
                         else
                         {
@@ -94,9 +94,9 @@ public class ARExportUI : MonoBehaviour
         objectDropdown.ClearOptions();
         objectDropdown.AddOptions(objNameList);
         if (objectDropdown.options.Count > 0) {
-            // Reassigning the current value re-clamps it against the new option list without
-            // raising onValueChanged.
-            objectDropdown.value = objectDropdown.value;
+            // The current value is clamped to the new option list; onValueChanged is raised only
+            // when that changes it.
+            objectDropdown.value = Mathf.Clamp(objectDropdown.value, 0, objectDropdown.options.Count - 1);
             ARCameraInit.Instance.Obj = objDic[objNameList[objectDropdown.value]];
             if (objDic[objNameList[objectDropdown.value]] != null && null != objDic[objNameList[objectDropdown.value]].GetComponent<OBJ>())
             {

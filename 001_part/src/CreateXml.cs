@@ -45,7 +45,7 @@ public class CreateXml
         filepath = _name + "Create.config";
         if (filepath != null && !File.Exists(filepath))
         {
-            Initfilepath = Application.dataPath + "/Scripts/xml/Create.config";
+            Initfilepath = Application.streamingAssetsPath + "/xml/Create.config";
             // The template is read first, so the static dictionaries hold every type in it before
             // the per-user copy is written.
             ShowXml();

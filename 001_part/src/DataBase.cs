@@ -215,6 +215,11 @@ public class DataBase : MonoBehaviour
         Debug.Log(www.text);
         strInit = www.text;
 
+        // A failed request leaves this category's list empty.
+        if (www.error != null)
+        {
+            yield break;
+        }
         JsonData jsonData = LitJson.JsonMapper.ToObject(strInit);
         JsonData dataJD = jsonData["data"];
         for (int i = 0; i < dataJD.Count; i++)

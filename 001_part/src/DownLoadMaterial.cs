@@ -128,7 +128,7 @@ public class DownLoadMaterial : MonoBehaviour
             return;
         }
         LoadInfo info = GetLoadInfo(parm[0], parm[1]);
-        if (info.bLoadCompleted){return;}
+        if (info == null || info.bLoadCompleted){return;}
  
         info.bLoadCompleted = true;
         info.eStatus = eZipStatus.ziping;
@@ -158,23 +158,34 @@ public class DownLoadMaterial : MonoBehaviour
              !IsInsideFolder(strPath + args.loadInfo.szZipName.Replace(".zip", string.Empty) + "/Name.txt", strPath)))
         {
             Debug.Log("文件名无效！" + args.loadInfo.szZipName);
+            RemoveLoadInfo(args.loadInfo.szCategoryId, args.loadInfo.szProductId);
             return;
         }
-        // The zip is written to disk, unpacked next to itself, then deleted.
-        File.WriteAllBytes(btnPath, args.bytes);
-        UnZipClass zip = new UnZipClass();
-        zip.UnZipDirectory(btnPath, strPath);
-        Debug.Log("解压完成了！" + btnPath);
-        File.Delete(btnPath);
-
-        if (!File.Exists(strPath + args.loadInfo.szZipName))
+        // A failed write or unzip (or an animation that is neither "0" nor "1", which leaves the
+        // path empty) drops the entry like a failed download.
+        try
         {
-            // Name.txt goes into the folder named after the zip without ".zip". For example,
-            // "chair.zip" gives "chair/Name.txt", which holds the product name.
-            File.WriteAllText(strPath + args.loadInfo.szZipName.Replace(".zip", string.Empty) + "/Name.txt", args.loadInfo.szProductName);
+            // The zip is written to disk, unpacked next to itself, then deleted.
+            File.WriteAllBytes(btnPath, args.bytes);
+            UnZipClass zip = new UnZipClass();
+            zip.UnZipDirectory(btnPath, strPath);
+            Debug.Log("解压完成了！" + btnPath);
+            File.Delete(btnPath);
+
+            if (!File.Exists(strPath + args.loadInfo.szZipName))
+            {
+                // Name.txt goes into the folder named after the zip without ".zip". For example,
+                // "chair.zip" gives "chair/Name.txt", which holds the product name.
+                File.WriteAllText(strPath + args.loadInfo.szZipName.Replace(".zip", string.Empty) + "/Name.txt", args.loadInfo.szProductName);
+            }
+            // Set last, so Update only sees completed after all files are written.
+            args.loadInfo.eStatus = eZipStatus.completed;
         }
-        // Set last, so Update only sees completed after all files are written.
-        args.loadInfo.eStatus = eZipStatus.completed;
+        catch (Exception e)
+        {
+            Debug.Log("出错了！" + e.Message);
+            RemoveLoadInfo(args.loadInfo.szCategoryId, args.loadInfo.szProductId);
+        }
     }
 
     /// <summary>

@@ -55,8 +55,9 @@ public class GetAssetBundle : MonoBehaviour
             if (assetBundleDic.ContainsKey(temp))
             {
                 // Unload(false) keeps objects already loaded from the bundle but frees the bundle
-                // itself. The dictionary entry stays.
+                // itself, so its entry goes too.
                 assetBundleDic[temp].Unload(false);
+                assetBundleDic.Remove(temp);
             }
 
         }
@@ -224,17 +225,16 @@ public class GetAssetBundle : MonoBehaviour
         {
             www = new WWW("file://" + Application.streamingAssetsPath + "/" + _name.ToLower() + "_prefab.unity3d");
         }
+        while (!www.isDone)
+        {
+            uiObj.GetComponent<LoginUI>().SetData(www.progress);
+            yield return 1;
+        }
         // Only the first request for a bundle key stores its bundle. Later requests reuse that
         // one.
         if (!assetBundleDic.ContainsKey(_name.ToLower()))
         {
             assetBundleDic.Add(_name.ToLower(), www.assetBundle);
-        }
-
-        while (!www.isDone)
-        {
-            uiObj.GetComponent<LoginUI>().SetData(www.progress);
-            yield return 1;
         }
         // A repeated name replaces the previously loaded asset.
         if (assetBundleObjDic.ContainsKey(name))

@@ -121,6 +121,7 @@ public class Menu_Add : MonoBehaviour
         }
         // Parenting after the search keeps the new node out of it.
         modParentObj.transform.SetParent(component.transform);
+        modParentObj.transform.localScale = Vector3.one;
         if (tempObj != null)
         {
             // Example: the last Left node is at y -55, so the new one goes to -75.

@@ -30,6 +30,7 @@ public class Menu_Graph : MonoBehaviour
         {
             node.transform.SetParent(graph.icon.leftNodes);
         }
+        node.transform.localScale = Vector3.one;
         // Must run after parenting, since the port's parent chain decides its type and group.
         node.GetComponent<Node>().SetNodeParentType();
         graph.leftNodes.Add(node.GetComponent<Node>());

@@ -169,9 +169,10 @@ public class NeedJson : MonoBehaviour
                     File.Delete(destroyDataList[i].zippath);
                 }
             }
-            // The list file is removed after the deletions, so the same entries are not processed
-            // again on the next start.
+            // The list file and the list are emptied after the deletions, so the same entries are
+            // not processed again on the next start.
             File.Delete(all_project.btn_path + "DestroyData.txt");
+            destroyDataList.Clear();
         }
     }
 

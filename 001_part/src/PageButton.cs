@@ -33,11 +33,15 @@ public class PageButton : MonoBehaviour
     /// </summary>
     void Update()
     {
-        // Runs every frame: throws if the label or the goto field text is not an integer, such as
-        // an empty field.
+        // Runs every frame; a goto field that does not hold a number, such as an empty one, is
+        // skipped.
         currentPage = int.Parse(this.transform.Find("Text").GetComponent<Text>().text);
         //调用时传入gotoinputfield中的值
-        SetCurrentPage(int.Parse(gotoInputField.text), false);
+        int page;
+        if (int.TryParse(gotoInputField.text, out page))
+        {
+            SetCurrentPage(page, false);
+        }
     }
     /// <summary>
     /// 设置当前页码

@@ -33,9 +33,8 @@ public class ProgressBarUI_fileUI : MonoBehaviour
     IEnumerator GetSlider(float sum)
     {
         // Compares the 0..1 slider scaled to percent against sum, so sum is expected as a
-        // percentage. Each call adds at most one step of 0.1, after a 0.1 second wait; it does not
-        // loop.
-        if (backSlider.value * 100 <= sum)
+        // percentage. A step of 0.1 is added every 0.1 seconds until the bar passes sum or is full.
+        while (backSlider.value * 100 <= sum && backSlider.value < backSlider.maxValue)
         {
             yield return new WaitForSeconds(0.1f);
             backSlider.value += 0.1f;

@@ -485,6 +485,7 @@ public class TopFrame : MonoBehaviour
                 nodeIns.transform.SetParent(graph.icon.leftNodes);
             }
 
+            node.transform.localScale = Vector3.one;
             node.SetNodeParentType();
         }
 

@@ -191,7 +191,7 @@ namespace UnityEngine
         public string error { get { return isDone ? fail : null; } }
         public byte[] bytes { get { return isDone ? data ?? new byte[0] : new byte[0]; } }
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
-        public AssetBundle assetBundle { get { return fail == null && task == null ? new AssetBundle { name = Path.GetFileName(url) } : null; } }
+        public AssetBundle assetBundle { get { return isDone && fail == null && task == null ? new AssetBundle { name = Path.GetFileName(url) } : null; } }
         /// <summary>The image's content is not decoded: the texture only takes the file's name.</summary>
         public void LoadImageIntoTexture(Texture2D tex) { tex.name = Path.GetFileNameWithoutExtension(url.Replace('\\', '/')); }
         public void Dispose() { }
