@@ -30,8 +30,7 @@ public class ARTests
 
         // A built player ships StreamingAssets but not the script folder.
         string player = HostRun.NewDir(), project = Path.Combine(player, "project");
-        foreach (string f in Directory.GetFiles(HostRun.Bin))
-            if (f.EndsWith(".dll") || f.EndsWith(".exe")) File.Copy(f, Path.Combine(player, Path.GetFileName(f)));
+        HostRun.CopyProgram(player);
         HostRun.CopyDir(Path.Combine(HostRun.Root, "001_part/Assets/StreamingAssets"), Path.Combine(player, "Assets/StreamingAssets"));
         HostRun.CopyDir(Path.Combine(HostRun.Root, "001_part/Example"), project);
         HostRun.Mono(Path.Combine(player, "591ARVR_Start.exe"), "AR tom \"" + project + "\"", player, Open + "quit\n");

@@ -32,6 +32,13 @@ public class HostRun
         foreach (string f in Directory.GetFiles(from, "*", SearchOption.AllDirectories)) File.Copy(f, f.Replace(from, to), true);
     }
 
+    /// <summary>Copies the built start, ToolUpdate and their assemblies into dir.</summary>
+    public static void CopyProgram(string dir)
+    {
+        foreach (string f in Directory.GetFiles(Bin))
+            if (f.EndsWith(".dll") || f.EndsWith(".exe")) File.Copy(f, Path.Combine(dir, Path.GetFileName(f)));
+    }
+
     /// <summary>Runs exe under mono with MONO_IOMAP=all in dir; returns stdout and stderr.</summary>
     public static string Mono(string exe, string args, string dir, string input)
     {

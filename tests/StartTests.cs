@@ -20,8 +20,7 @@ public class StartTests
     public void ToolUpdateReplacesTheStartFromTempAndStartsIt()
     {
         string dir = HostRun.NewDir();
-        foreach (string f in Directory.GetFiles(HostRun.Bin))
-            if (f.EndsWith(".dll") || f.EndsWith(".exe")) File.Copy(f, Path.Combine(dir, Path.GetFileName(f)));
+        HostRun.CopyProgram(dir);
         HostRun.CopyDir(Path.Combine(HostRun.Root, "001_part/Assets"), Path.Combine(dir, "Assets"));
         Directory.CreateDirectory(Path.Combine(dir, "Temp"));
         File.Move(Path.Combine(dir, "591ARVR_Start.exe"), Path.Combine(dir, "Temp/591ARVR_Start.exe"));
