@@ -31,8 +31,8 @@ public class ARTests
         // A built player ships StreamingAssets but not the script folder.
         string player = HostRun.NewDir(), project = Path.Combine(player, "project");
         HostRun.CopyProgram(player);
-        HostRun.CopyDir(Path.Combine(HostRun.Root, "001_part/Assets/StreamingAssets"), Path.Combine(player, "Assets/StreamingAssets"));
-        HostRun.CopyDir(Path.Combine(HostRun.Root, "001_part/Example"), project);
+        HostRun.CopyDir(Path.Combine(HostRun.Root, "ARVR/Assets/StreamingAssets"), Path.Combine(player, "Assets/StreamingAssets"));
+        HostRun.CopyDir(Path.Combine(HostRun.Root, "ARVR/Example"), project);
         HostRun.Mono(Path.Combine(player, "591ARVR_Start.exe"), "AR tom \"" + project + "\"", player, Open + "quit\n");
         Assert.Contains("<ui4>", Read(player, "tomCreate.config"));
     }
@@ -41,7 +41,7 @@ public class ARTests
     public void AnExistingUserMenuFileIsKeptAsItIs()
     {
         string dir = HostRun.NewDir(), project = Path.Combine(dir, "project");
-        HostRun.CopyDir(Path.Combine(HostRun.Root, "001_part/Example"), project);
+        HostRun.CopyDir(Path.Combine(HostRun.Root, "ARVR/Example"), project);
         string mine = "<Root><ar><ui1><item><lid>7</lid></item></ui1></ar></Root>";
         File.WriteAllText(Path.Combine(dir, "tomCreate.config"), mine);
         string output = HostRun.Mono(Path.Combine(HostRun.Bin, "591ARVR_Start.exe"), "AR tom \"" + project + "/\"", dir, Open + "quit\n");
@@ -143,7 +143,7 @@ public class ARTests
     public void GetDestroyDataDeletesTheQueuedFilesAndTheQueue()
     {
         string dir = HostRun.NewDir(), project = Path.Combine(dir, "p") + "/";
-        HostRun.CopyDir(Path.Combine(HostRun.Root, "001_part/Example"), project);
+        HostRun.CopyDir(Path.Combine(HostRun.Root, "ARVR/Example"), project);
         string zip = project + "old.zip", image = project + "Texture/光环4.jpg";
         File.WriteAllText(zip, "z");
         HostRun run = HostRun.Run("AR", "tom", Open + "call NeedJson NeedJson.AddDestroy " + image + " " + zip +

@@ -63,7 +63,7 @@ public class HostRun
     {
         HostRun run = new HostRun { Dir = NewDir() };
         run.Project = project ?? Path.Combine(run.Dir, "project");
-        if (project == null) CopyDir(Path.Combine(Root, "001_part/Example"), run.Project);
+        if (project == null) CopyDir(Path.Combine(Root, "ARVR/Example"), run.Project);
         run.Output = Mono(Path.Combine(Bin, "591ARVR_Start.exe"), mode + " " + user + " \"" + run.Project + "\"", run.Dir, commands + "\nquit\n");
         return run;
     }

@@ -9,7 +9,7 @@ using Xunit;
 public class MaterialServerRun : IDisposable
 {
     /// <summary>The server's root, as the settings file names it.</summary>
-    public static readonly string Url = System.Xml.Linq.XDocument.Load(Path.Combine(HostRun.Root, "001_part/Assets/StreamingAssets/Config.xml"))
+    public static readonly string Url = System.Xml.Linq.XDocument.Load(Path.Combine(HostRun.Root, "ARVR/Assets/StreamingAssets/Config.xml"))
         .Root.Element("game").Element("url_ip").Value;
     Process process;
 

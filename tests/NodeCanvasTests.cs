@@ -44,7 +44,7 @@ public class NodeCanvasTests
     static string Project(string data)
     {
         string project = Path.Combine(HostRun.NewDir(), "project");
-        HostRun.CopyDir(Path.Combine(HostRun.Root, "001_part/Example"), project);
+        HostRun.CopyDir(Path.Combine(HostRun.Root, "ARVR/Example"), project);
         File.WriteAllText(Path.Combine(project, "data.txt"), data);
         return project;
     }

@@ -21,7 +21,7 @@ public class StartTests
     {
         string dir = HostRun.NewDir();
         HostRun.CopyProgram(dir);
-        HostRun.CopyDir(Path.Combine(HostRun.Root, "001_part/Assets"), Path.Combine(dir, "Assets"));
+        HostRun.CopyDir(Path.Combine(HostRun.Root, "ARVR/Assets"), Path.Combine(dir, "Assets"));
         Directory.CreateDirectory(Path.Combine(dir, "Temp"));
         File.Move(Path.Combine(dir, "591ARVR_Start.exe"), Path.Combine(dir, "Temp/591ARVR_Start.exe"));
         File.WriteAllText(Path.Combine(dir, "591ARVR_Start.exe"), "old");

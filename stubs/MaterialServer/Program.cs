@@ -14,7 +14,7 @@ using LitJson;
 /// <summary>
 /// Answers the requests DataBase, EnvironmentObjUI and DownLoadMaterial send, from catalogue.json and
 /// the folders under goods/ beside the exe. Every request but the token one must carry a token it issued.
-/// Usage: MaterialServer.exe [Config.xml] (default: 001_part/Assets/StreamingAssets/Config.xml of this tree).
+/// Usage: MaterialServer.exe [Config.xml] (default: ARVR/Assets/StreamingAssets/Config.xml of this tree).
 /// </summary>
 class Program
 {
@@ -26,7 +26,7 @@ class Program
 
     static void Main(string[] args)
     {
-        string config = args.Length > 0 ? args[0] : Path.Combine(dir, "../../../../../001_part/Assets/StreamingAssets/Config.xml");
+        string config = args.Length > 0 ? args[0] : Path.Combine(dir, "../../../../../ARVR/Assets/StreamingAssets/Config.xml");
         string root = XDocument.Load(config).Descendants("url_ip").First().Value;
         JsonData catalogue = JsonMapper.ToObject(File.ReadAllText(Path.Combine(dir, "catalogue.json")));
         categories = catalogue["categories"];

@@ -71,14 +71,14 @@ static class Program
         Player.Run(Console.In);
     }
 
-    /// <summary>001_part/Assets, found upwards from the exe.</summary>
+    /// <summary>ARVR/Assets, found upwards from the exe.</summary>
     static string FindAssets(string dir)
     {
         for (DirectoryInfo d = new DirectoryInfo(dir); d != null; d = d.Parent)
         {
             if (Directory.Exists(Path.Combine(d.FullName, "Assets/StreamingAssets"))) return Path.Combine(d.FullName, "Assets");
-            if (Directory.Exists(Path.Combine(d.FullName, "001_part/Assets/StreamingAssets"))) return Path.Combine(d.FullName, "001_part/Assets");
+            if (Directory.Exists(Path.Combine(d.FullName, "ARVR/Assets/StreamingAssets"))) return Path.Combine(d.FullName, "ARVR/Assets");
         }
-        throw new DirectoryNotFoundException("001_part/Assets");
+        throw new DirectoryNotFoundException("ARVR/Assets");
     }
 }
