@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Adding a light (job 7) through the start, and the field rule the light's children rest on.</summary>
+/// <summary>Adding a light through the start, and the field rule the light's children rest on.</summary>
 public class LightTests
 {
     [Fact]

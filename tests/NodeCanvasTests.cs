@@ -4,7 +4,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>The node-graph canvas (jobs 9-17) through the start's own scene.</summary>
+/// <summary>The node-graph canvas through the start's own scene.</summary>
 public class NodeCanvasTests
 {
     const string Pal = "Canvas/TopFrameUI/Mask/Grid/prefabBut(Clone)#";

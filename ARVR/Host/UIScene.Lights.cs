@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-/// <summary>Lights (job 7): the light template, the light menu, the cameras, the gizmo materials, the attribute panel.</summary>
+/// <summary>Lights: the light template, the light menu, the cameras, the gizmo materials, the attribute panel.</summary>
 static partial class UIScene
 {
     /// <summary>The MainLightUI prefab that MCamera instantiates through GetAssetBundle.</summary>

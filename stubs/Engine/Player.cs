@@ -1,5 +1,5 @@
 // Engine stand-in (not Unity): the player. Scenes, the life cycle, coroutines, the frame loop and the
-// user's actions read one a line from standard input (see DESIGN.md).
+// user's actions read one a line from standard input (see README.md).
 using System;
 using System.Collections;
 using System.Collections.Generic;
