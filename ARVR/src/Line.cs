@@ -9,13 +9,15 @@ public class Line : MonoBehaviour
 {
     public string id;
     public Node node_start;
-    public Node node_end;    public RectTransform left;
+    public Node node_end;
+    public RectTransform left;
     public RectTransform middle;
     public RectTransform right;
     private Vector3 v3_start;
     private Vector3 v3_end;
     public LineData data = new LineData();
-    private bool isChange;    private float lineSize = 3;
+    private bool isChange;
+    private float lineSize = 3;
     private void Awake()
     {
         id = MainManager.Instance.GetID();
@@ -114,7 +116,8 @@ public class Line : MonoBehaviour
     public void Delete()
     {
         node_start.lines.Remove(this);
-        node_end.lines.Remove(this);        node_start.data.linesID.Remove(id);
+        node_end.lines.Remove(this);
+        node_start.data.linesID.Remove(id);
         node_end.data.linesID.Remove(id);
         MainManager.Instance.lineList.Remove(this);
         Destroy(gameObject);

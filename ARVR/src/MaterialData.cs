@@ -45,9 +45,9 @@ public class MaterialData
     {
         categoryId = _categoryId;
         parentId = _parentId;
-            categoryName = _categoryName;
-            start = _start;
-            end = _end;
+        categoryName = _categoryName;
+        start = _start;
+        end = _end;
         lables = _lables;
         lableList = _lableList;
     }

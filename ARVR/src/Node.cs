@@ -11,7 +11,8 @@ public class Node : MonoBehaviour,IPointerEnterHandler,IPointerExitHandler,IPoin
 {
     public string id;
     public NodeType nodeType;
-    public NodeParentType nodeParentType;    public Graph graph;
+    public NodeParentType nodeParentType;
+    public Graph graph;
     public Text nameText;
     public List<Line> lines = new List<Line>();
     public NodeData data = new NodeData();
@@ -148,7 +149,8 @@ public class Node : MonoBehaviour,IPointerEnterHandler,IPointerExitHandler,IPoin
     {
         if (LineManager.Instance.isLine)
         {
-            LineManager.Instance.line.node_end = null;            LineManager.Instance.line.SetLineColor(Color.white);
+            LineManager.Instance.line.node_end = null;
+            LineManager.Instance.line.SetLineColor(Color.white);
         }
     }
     /// <summary>
