@@ -51,7 +51,7 @@ static partial class UIScene
         cameras.forward_camera.AddComponent<Camera>();
         cameras.forward_camera.SetActive(false);
 
-        SceenUIl materials = new GameObject("SceenUIl").AddComponent<SceenUIl>();
+        SceneUI materials = new GameObject("SceneUI").AddComponent<SceneUI>();
         materials.material1 = new[] { new Material { color = Color.yellow } };
         materials.material2 = new[] { new Material { color = Color.green } };
         materials.material3 = new[] { new Material { color = Color.cyan } };

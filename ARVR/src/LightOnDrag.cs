@@ -101,9 +101,9 @@ public class LightOnDrag : MonoBehaviour, IPointerDownHandler
         prefabLightObj.SetActive(true);
 
         //设置光源材质
-        prefabLightObj.transform.Find("DirectionalLight").GetComponent<MeshRenderer>().materials = SceenUIl.Instance.material1;
-        prefabLightObj.transform.Find("PointLight").GetComponent<MeshRenderer>().materials = SceenUIl.Instance.material2;
-        prefabLightObj.transform.Find("SpotLight").GetComponent<MeshRenderer>().materials = SceenUIl.Instance.material3;
+        prefabLightObj.transform.Find("DirectionalLight").GetComponent<MeshRenderer>().materials = SceneUI.Instance.material1;
+        prefabLightObj.transform.Find("PointLight").GetComponent<MeshRenderer>().materials = SceneUI.Instance.material2;
+        prefabLightObj.transform.Find("SpotLight").GetComponent<MeshRenderer>().materials = SceneUI.Instance.material3;
         // Layer 8 is the same value as EnumObjLayer.transform.
         prefabLightObj.layer = 8;
         prefabLightObj.tag = tagString;
