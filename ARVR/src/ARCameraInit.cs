@@ -57,7 +57,7 @@ public class ARCameraInit : MonoBehaviour
         path = all_project.btn_path.Replace("/", "\\");
     }
 
-    public void Init(bool isBo)
+    public void Init(bool createImage)
     {
         // A new GUID plus a random suffix of 0 to 9999, so each Init gives the image a fresh id.
         imageNameUUID = (System.Guid.NewGuid() + Random.Range(0, 10000).ToString());
@@ -71,7 +71,7 @@ public class ARCameraInit : MonoBehaviour
             InitValue();
         }
         //是否创建新的识别图
-        if (isBo)
+        if (createImage)
         {
             GameObject textureGoImage = Instantiate(createObj1);
             textureGoImage.name = "识别图";

@@ -120,9 +120,9 @@ public class ARExportUI : MonoBehaviour
     /// Resizes the panel and moves the buttons: flow is the tall layout with the click section
     /// shown, flo the short one.
     /// </summary>
-    public void Get(bool isBo)
+    public void Get(bool showClick)
     {
-        if (isBo)
+        if (showClick)
         {
             backImageObj.GetComponent<RectTransform>().sizeDelta = new Vector2(flow[4], flow[5]);
             release.GetComponent<RectTransform>().anchoredPosition = new Vector2(flow[0], flow[1]);
@@ -134,7 +134,7 @@ public class ARExportUI : MonoBehaviour
             release.GetComponent<RectTransform>().anchoredPosition = new Vector2(flo[0], flo[1]);
             cancel.GetComponent<RectTransform>().anchoredPosition = new Vector2(flo[2], flo[3]);
         }
-        clickBackObj.SetActive(isBo);
+        clickBackObj.SetActive(showClick);
     }
     void Start()
     {
@@ -145,7 +145,7 @@ public class ARExportUI : MonoBehaviour
         release.onClick.AddListener(delegate ()
         {
             parentGO.GetComponent<DG.Tweening.DOTweenAnimation>().DOPlayBackwards();
-            test_global._a("nzq.ar_post_op", "active", null);
+            test_global.InvokeStatic("nzq.ar_post_op", "active", null);
         });
         cancel.onClick.AddListener(delegate ()
         {

@@ -45,6 +45,6 @@ public class ARHelpUI : MonoBehaviour
     /// direct reference.
     /// </summary>
     void OnClose() {
-        test_global._a("nzq.ARHelp_op", "inactive", null);
+        test_global.InvokeStatic("nzq.ARHelp_op", "inactive", null);
     }
 }

@@ -81,7 +81,7 @@ public class DataBase : MonoBehaviour
         if (www.error == null)
         {
             // Only a body containing "response" is kept. Any other body leaves tokenStr empty,
-            // parsing fails, and SetVersiont is never started.
+            // parsing fails, and SetCategories is never started.
             if (www.text.IndexOf("response") >= 0)
             {
                 tokenStr = www.text;
@@ -91,7 +91,7 @@ public class DataBase : MonoBehaviour
         {
             // On a failed request a fresh attempt is started at once, with no delay. This run goes
             // on with an empty tokenStr, so parsing throws into the catch below, and only the new
-            // attempt can reach SetVersiont.
+            // attempt can reach SetCategories.
             StopCoroutine(SetToken());
             StartCoroutine(SetToken());
             yield return null;
@@ -104,7 +104,7 @@ public class DataBase : MonoBehaviour
             token = jsda["token"].ToString();
             // Started only after token is set, because every data URL below has the token appended
             // to it.
-            StartCoroutine(SetVersiont());
+            StartCoroutine(SetCategories());
         }
         catch
         {
@@ -115,7 +115,7 @@ public class DataBase : MonoBehaviour
     /// <summary>
     /// 下载
     /// </summary>
-    private IEnumerator SetVersiont()
+    private IEnumerator SetCategories()
     {
         strInit = string.Empty;
         if (LoginUI.value == "AR")
@@ -185,7 +185,7 @@ public class DataBase : MonoBehaviour
         else if (www.error != null)
         {
             // A failed request is retried immediately and without limit.
-            StartCoroutine(SetVersiont());
+            StartCoroutine(SetCategories());
         }
     }
 
@@ -194,7 +194,7 @@ public class DataBase : MonoBehaviour
     /// </summary>
     private IEnumerator SetGoodsLable(string _code, int _parentId)
     {
-        // Shares the strInit and strList fields with SetVersiont, so two runs must not overlap or
+        // Shares the strInit and strList fields with SetCategories, so two runs must not overlap or
         // their lists would mix.
         strInit = string.Empty;
         strList = new List<LableContent>();

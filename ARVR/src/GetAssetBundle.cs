@@ -27,19 +27,19 @@ public class GetAssetBundle : MonoBehaviour
     }
     public GameObject GetName(string name)
     {
-        uiObj = GameObj(name, true);
+        uiObj = InstantiateAsset(name, true);
         return uiObj;
     }
-    private GameObject GameObj(string name, bool isBo)
+    private GameObject InstantiateAsset(string name, bool underCanvas)
     {
         // The name must already be in assetBundleObjDic, or the indexer throws
         // KeyNotFoundException.
         GameObject temp = (GameObject)Instantiate(assetBundleObjDic[name]);
         temp.name = name;
 
-        if (isBo)
+        if (underCanvas)
         {
-            // Only when isBo is true is the object parented under the object named "Canvas".
+            // Only when underCanvas is true is the object parented under the object named "Canvas".
             temp.transform.parent = GameObject.Find("Canvas").transform;
 
         }
@@ -47,7 +47,7 @@ public class GetAssetBundle : MonoBehaviour
     }
     public GameObject GetObjName(string name)
     {
-        uiObj = GameObj(name, false);
+        uiObj = InstantiateAsset(name, false);
 
         if (name == "ParentObjcopy" || name == "Transform" || name == "Camera")
         {

@@ -108,41 +108,41 @@ public class Menu_Add : MonoBehaviour
    
     public void AddInputNode(string nodeName)
     {
-        GameObject tempObj = null;
-        GameObject modParentObj = Instantiate(MainManager.Instance.leftNodePrefab);
+        GameObject lastLeftObj = null;
+        GameObject nodeObj = Instantiate(MainManager.Instance.leftNodePrefab);
 
         // The last child in transform order whose name contains "Left" decides the new position.
         foreach (Transform child in component.transform)
         {
             if (child.name.Contains("Left"))
             {
-                tempObj = child.gameObject;
+                lastLeftObj = child.gameObject;
             }
         }
         // Parenting after the search keeps the new node out of it.
-        modParentObj.transform.SetParent(component.transform);
-        modParentObj.transform.localScale = Vector3.one;
-        if (tempObj != null)
+        nodeObj.transform.SetParent(component.transform);
+        nodeObj.transform.localScale = Vector3.one;
+        if (lastLeftObj != null)
         {
             // Example: the last Left node is at y -55, so the new one goes to -75.
-            modParentObj.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(15, tempObj.GetComponent<RectTransform>().anchoredPosition3D.y - 20, 0);
+            nodeObj.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(15, lastLeftObj.GetComponent<RectTransform>().anchoredPosition3D.y - 20, 0);
         }
         else
         {
-            modParentObj.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(15, -35, 0);
+            nodeObj.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(15, -35, 0);
         }
         // Keeps the node 15 units above the bottom edge. With height 80, 65 < 75, so the height
         // becomes 90.
-        if (component.GetComponent<RectTransform>().sizeDelta.y - 15 < -modParentObj.GetComponent<RectTransform>().anchoredPosition3D.y)
+        if (component.GetComponent<RectTransform>().sizeDelta.y - 15 < -nodeObj.GetComponent<RectTransform>().anchoredPosition3D.y)
         {
-            component.GetComponent<RectTransform>().sizeDelta = new Vector2(component.GetComponent<RectTransform>().sizeDelta.x, -modParentObj.GetComponent<RectTransform>().anchoredPosition3D.y + 15);
+            component.GetComponent<RectTransform>().sizeDelta = new Vector2(component.GetComponent<RectTransform>().sizeDelta.x, -nodeObj.GetComponent<RectTransform>().anchoredPosition3D.y + 15);
         }
-        modParentObj.GetComponent<RectTransform>().sizeDelta = new Vector2(10, 10);
-        modParentObj.GetComponent<Node>().SetNodeParentType();
-        component.data.leftNodeList.Add(modParentObj.GetComponent<Node>().data);
-        component.leftNodeList.Add(modParentObj.GetComponent<Node>());
-        modParentObj.GetComponent<Node>().data.nodeName = nodeName;
-        modParentObj.GetComponent<Node>().InitNode();
+        nodeObj.GetComponent<RectTransform>().sizeDelta = new Vector2(10, 10);
+        nodeObj.GetComponent<Node>().SetNodeParentType();
+        component.data.leftNodeList.Add(nodeObj.GetComponent<Node>().data);
+        component.leftNodeList.Add(nodeObj.GetComponent<Node>());
+        nodeObj.GetComponent<Node>().data.nodeName = nodeName;
+        nodeObj.GetComponent<Node>().InitNode();
          // Close clears component, so it must come after every use of it.
          Close();
 

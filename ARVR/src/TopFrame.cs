@@ -38,7 +38,7 @@ public class TopFrame : MonoBehaviour
     {
         // Both the left and the right JSON go through the same converter, so every node in either
         // list gets a fresh ID.
-        AddComponent(component_button, _obj, Json2NodeData_Left(_leftNodeJson), Json2NodeData_Left(_rightNodeJson));
+        AddComponent(component_button, _obj, Json2NodeData(_leftNodeJson), Json2NodeData(_rightNodeJson));
     }
 
     /// <summary>
@@ -46,7 +46,7 @@ public class TopFrame : MonoBehaviour
     /// </summary>
     public void AddModel(GameObject _obj, string _leftNodeJson, string _rightNodeJson)
     {
-        AddComponent(component_model, _obj, Json2NodeData_Left(_leftNodeJson), Json2NodeData_Left(_rightNodeJson));
+        AddComponent(component_model, _obj, Json2NodeData(_leftNodeJson), Json2NodeData(_rightNodeJson));
     }
 
     /// <summary>
@@ -54,18 +54,18 @@ public class TopFrame : MonoBehaviour
     /// </summary>
     public void AddAudio(GameObject _obj, string _leftNodeJson, string _rightNodeJson)
     {
-        AddComponent(component_audio, _obj, Json2NodeData_Left(_leftNodeJson), Json2NodeData_Left(_rightNodeJson));
+        AddComponent(component_audio, _obj, Json2NodeData(_leftNodeJson), Json2NodeData(_rightNodeJson));
     }
 
     /// <summary>
     /// 将json转换为节点数据列表，并分配新的ID
     /// </summary>
-    List<NodeData> Json2NodeData_Left(string leftJson)
+    List<NodeData> Json2NodeData(string nodeJson)
     {
         List<NodeData> nodeDataList = null;
-        if (leftJson != string.Empty)
+        if (nodeJson != string.Empty)
         {
-            nodeDataList = JsonMapper.ToObject<List<NodeData>>(leftJson);
+            nodeDataList = JsonMapper.ToObject<List<NodeData>>(nodeJson);
             foreach (NodeData nodeData in nodeDataList)
             {
                 // Saved IDs are overwritten from the MainManager counter, so adding the same

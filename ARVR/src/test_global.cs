@@ -6,11 +6,11 @@ using UnityEngine.Networking;
 
 public class test_global : MonoBehaviour {
     public static List<string> strList = new List<string>();
-    private static bool is_state = false;
+    private static bool isListed = false;
 	// Use this for initialization
 	void Start () {
-        _a("sd.global_Singleton", "bb", new object[] { "22323" });
-        _a("sd.global_Singleton", "bbs", null);
+        InvokeStatic("sd.global_Singleton", "bb", new object[] { "22323" });
+        InvokeStatic("sd.global_Singleton", "bbs", null);
     }
 
     /// <summary>
@@ -18,24 +18,24 @@ public class test_global : MonoBehaviour {
     /// no target; a missing type or method throws before the call. The class name is recorded
     /// unless an "active" call finds it already listed.
     /// </summary>
-    public static void _a(string classname,string methed,object[] obj)
+    public static void InvokeStatic(string classname,string method,object[] args)
     {
-        is_state = false;
+        isListed = false;
         foreach (string str in strList)
         {
-            if (str == classname && methed == "active")
+            if (str == classname && method == "active")
             {
-                is_state = true;
+                isListed = true;
             }
         }
-        if (!is_state)
+        if (!isListed)
         {
             strList.Add(classname);
         }
         
-        Type _type = Assembly.GetExecutingAssembly().GetType(classname);
-        MethodInfo methodInfo = _type.GetMethod(methed);
-        methodInfo.Invoke(null, obj);
+        Type type = Assembly.GetExecutingAssembly().GetType(classname);
+        MethodInfo methodInfo = type.GetMethod(method);
+        methodInfo.Invoke(null, args);
     }
 
 	// Update is called once per frame

@@ -1,7 +1,7 @@
 namespace nzq
 {
     /// <summary>
-    /// 帮助面板（经 test_global._a 调用）
+    /// 帮助面板（经 test_global.InvokeStatic 调用）
     /// </summary>
     public class ARHelp_op
     {

@@ -3,7 +3,7 @@ using UnityEngine;
 namespace nzq
 {
     /// <summary>
-    /// AR发布面板（经 test_global._a 调用）
+    /// AR发布面板（经 test_global.InvokeStatic 调用）
     /// </summary>
     public class ar_post_op
     {
