@@ -75,14 +75,14 @@ public class ARCameraInit : MonoBehaviour
         {
             GameObject textureGoImage = Instantiate(createObj1);
             textureGoImage.name = "识别图";
-            textureGoImage.layer = 8;
+            textureGoImage.layer = (int)LightOnDrag.EnumObjLayer.transform;
             textureGoImage.tag = "Obj";
             SetObj(textureGoImage, "model", "Plane.obj");
             SetObj(textureGoImage, "needsave", "true");
             SetObj(textureGoImage, "uuid", System.Guid.NewGuid().ToString());
             SetObj(textureGoImage, "synchro", "false");
             SetObj(textureGoImage, "name", "识别图");
-            ParentObj.Instance.SetParent(GameObject.Find("ParentObj").gameObject, textureGoImage);
+            ParentObj.Instance.SetParent(GameObject.Find("ParentObj"), textureGoImage);
             textureGoImage.GetComponent<MeshRenderer>().enabled = true;
             if (textureGoImage.GetComponent<BoxCollider>())
             {
@@ -97,9 +97,9 @@ public class ARCameraInit : MonoBehaviour
                 textureGoImage.GetComponent<MeshRenderer>().materials[0].mainTexture = this.textObj2D;
                 textureGoImage.GetComponent<MeshRenderer>().materials[0].mainTexture.name = "光环4.jpg_textured";
             }
-            textureGoImage.transform.position = new Vector3(0f, 0f, 0f);
+            textureGoImage.transform.position = Vector3.zero;
             textureGoImage.transform.localScale = new Vector3(0.2f, 0.2f, 0.2f);
-            textureGoImage.transform.localEulerAngles = new Vector3(0f, 0f, 0f);
+            textureGoImage.transform.localEulerAngles = Vector3.zero;
             textureGoImage.AddComponent<IdentifyScript>();
             textureObj = textureGoImage;
 
@@ -107,16 +107,16 @@ public class ARCameraInit : MonoBehaviour
             if (!System.IO.File.Exists(all_project.btn_path + "nameData.txt"))
             {
                 //创建识别物体
-                GameObject objGameObject = GameObject.Find("ParentObjcopy/IdentifyCube.obj").gameObject; ;
+                GameObject objGameObject = GameObject.Find("ParentObjcopy/IdentifyCube.obj");
                 objGameObject.name = "示例模型";
-                objGameObject.layer = 8;
+                objGameObject.layer = (int)LightOnDrag.EnumObjLayer.transform;
                 objGameObject.tag = "Obj";
                 SetObj(objGameObject, "model", "IdentifyCube.obj");
                 SetObj(objGameObject, "needsave", "true");
                 SetObj(objGameObject, "uuid", "示例模型");
                 SetObj(objGameObject, "synchro", "false");
                 SetObj(objGameObject, "name", "示例模型");
-                ParentObj.Instance.SetParent(GameObject.Find("ParentObj").gameObject, objGameObject);
+                ParentObj.Instance.SetParent(GameObject.Find("ParentObj"), objGameObject);
                 if (objGameObject.GetComponent<MeshRenderer>())
                 {
                     objGameObject.GetComponent<MeshRenderer>().enabled = true;
@@ -145,7 +145,7 @@ public class ARCameraInit : MonoBehaviour
                 }
                 // Local position is forced back to the origin after any stored position was
                 // applied, so only rotation and scale persist.
-                objGameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
+                objGameObject.transform.localPosition = Vector3.zero;
                 Obj = objGameObject;
             }
             

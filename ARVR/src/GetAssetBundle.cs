@@ -18,7 +18,6 @@ public class GetAssetBundle : MonoBehaviour
     public Dictionary<string, UnityEngine.Object> assetBundleObjDic = new Dictionary<string, UnityEngine.Object>();
     public  static Dictionary<string, AssetBundle> assetBundleDic = new Dictionary<string, AssetBundle>();
     public  static Dictionary<string, Texture2D> assetBundleTextureDic = new Dictionary<string, Texture2D>();
-    private static Dictionary<string, int> ns;
     public static Dictionary<string, GameObject> objDic= new Dictionary<string, GameObject>();
     private void Awake()
     {
@@ -72,8 +71,7 @@ public class GetAssetBundle : MonoBehaviour
         else
         {
             // An unknown name returns a new blank 10x10 texture on every call, never null.
-            Texture2D temp = new Texture2D(10, 10);
-            return temp;
+            return new Texture2D(10, 10);
         }
 
     }

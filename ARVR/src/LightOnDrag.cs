@@ -29,9 +29,9 @@ public class LightOnDrag : MonoBehaviour, IPointerDownHandler
     }
     void Awake()
     {
-        canvasObj = GameObject.Find("Canvas").gameObject;
+        canvasObj = GameObject.Find("Canvas");
         panelLightObj = canvasObj.transform.Find("PanelLightObj").gameObject;
-        transformObj = GameObject.Find("transform").gameObject;
+        transformObj = GameObject.Find("transform");
         // Each component is -1.1.
         mouseMove = new Vector3(-1.1f, -1.1f, -1.1f);
     }
@@ -78,7 +78,7 @@ public class LightOnDrag : MonoBehaviour, IPointerDownHandler
             // one child.
             if (value2.StartsWith(field + ":")) 
             {
-                go.transform.GetChild(num).transform.name = field + ":" + value;
+                go.transform.GetChild(num).name = field + ":" + value;
                 return "update";
             }
         }
@@ -97,15 +97,14 @@ public class LightOnDrag : MonoBehaviour, IPointerDownHandler
 
         // Each click clones a fresh copy of the template, and every clone gets its own new uuids
         // below, so two lights never share an id.
-        prefabLightObj = Instantiate(panelLightObj) as GameObject;
+        prefabLightObj = Instantiate(panelLightObj);
         prefabLightObj.SetActive(true);
 
         //设置光源材质
         prefabLightObj.transform.Find("DirectionalLight").GetComponent<MeshRenderer>().materials = SceneUI.Instance.material1;
         prefabLightObj.transform.Find("PointLight").GetComponent<MeshRenderer>().materials = SceneUI.Instance.material2;
         prefabLightObj.transform.Find("SpotLight").GetComponent<MeshRenderer>().materials = SceneUI.Instance.material3;
-        // Layer 8 is the same value as EnumObjLayer.transform.
-        prefabLightObj.layer = 8;
+        prefabLightObj.layer = (int)EnumObjLayer.transform;
         prefabLightObj.tag = tagString;
 
         //设置lightInfo的UUID(eforge格式)
@@ -150,20 +149,20 @@ public class LightOnDrag : MonoBehaviour, IPointerDownHandler
         ParentObj.Instance.SetParent(null,prefabLightObj);
 
         //如果点击的是Directional
-        if (System.Enum.GetName(typeof(EnumLightName), 0) == name)
+        if (EnumLightName.Directional.ToString() == name)
         {
             // The Light goes on the "LightObj" child, not on the clone's root.
             lightObj.AddComponent<Light>().type = LightType.Directional;
             prefabLightObj.transform.Find("DirectionalLight").gameObject.SetActive(true);
         }
         //如果点击的是Point
-        if (System.Enum.GetName(typeof(EnumLightName), 1) == name)
+        if (EnumLightName.Point.ToString() == name)
         {
             lightObj.AddComponent<Light>().type = LightType.Point;
             prefabLightObj.transform.Find("PointLight").gameObject.SetActive(true);
         }
         //如果点击的是Spot
-        if (System.Enum.GetName(typeof(EnumLightName), 2) == name)
+        if (EnumLightName.Spot.ToString() == name)
         {
             lightObj.AddComponent<Light>().type = LightType.Spot;
             prefabLightObj.transform.Find("SpotLight").gameObject.SetActive(true);

@@ -57,10 +57,8 @@ public class Line : MonoBehaviour
         // Each horizontal half spans half the horizontal gap; the joint spans the full vertical
         // gap. Start at x 100 and end at x 40 gives x = -60, so both halves are 30 wide and
         // flipped.
-        float x;
-        x = endPos.x - node_start.transform.position.x;
-        float y;
-        y = Mathf.Abs(endPos.y - node_start.transform.position.y);
+        float x = endPos.x - node_start.transform.position.x;
+        float y = Mathf.Abs(endPos.y - node_start.transform.position.y);
         if (x >= 0)
         {
             right.localScale = left.localScale = Vector3.one;

@@ -22,7 +22,7 @@ public class LoginUI : MonoBehaviour
     {
         parentGO = this.gameObject;
         loginUI = parentGO.GetComponent<LoginUI>();
-        canvas = GameObject.Find("Canvas").gameObject;
+        canvas = GameObject.Find("Canvas");
         filledImage = parentGO.transform.Find("FilledImage/Image").GetComponent<Image>();
         loginText = parentGO.transform.Find("Text").GetComponent<Text>();
         StartCoroutine(SetInit());
@@ -40,7 +40,7 @@ public class LoginUI : MonoBehaviour
         {
             yield return 1;
         }
-        go = GameObject.Find("Container/Cube").gameObject;
+        go = GameObject.Find("Container/Cube");
         go.GetComponent<MeshRenderer>().enabled = true;
     }
 
@@ -107,7 +107,6 @@ public class LoginUI : MonoBehaviour
         // The load starts before the XML for the chosen scene type is written, and any _value
         // other than "AR" or "VR" writes nothing.
         StartCoroutine(loadScene());
-        string[] splitName = _name.Split('/');
         value = _value;
         if (_value == "AR")
         {

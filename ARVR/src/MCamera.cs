@@ -72,7 +72,7 @@ public class MCamera : MonoBehaviour
             // does not add another one.
             if (null == lightUIGrid.transform.Find("MainLightUI"))
             {
-                GameObject lightUI = GetAssetBundle.Instance.GetName("MainLightUI");
+                GetAssetBundle.Instance.GetName("MainLightUI");
                 MainLightUI.Instance.SetOBJ(gameObject);
             }
         }

@@ -19,8 +19,6 @@ public class TopFrameUI : MonoBehaviour
 
     private NodesOnDrag.Type type;
 
-    private static Dictionary<string, int> nt;
-
     /// <summary>
     /// 在时间启动前执行，用于初始化
     /// </summary>
